@@ -1,0 +1,16 @@
+/*
+ * Code-behind for the AddMusic panel; construction only loads the layout from the paired XAML,
+ * which sets its view model as DataContext.
+ */
+using System.Windows.Controls;
+
+namespace TorlaVex.AudioClips.Windows.AudioClipsTools
+{
+    public partial class AddMusicControl : UserControl
+    {
+        public AddMusicControl()
+        {
+            InitializeComponent();
+        }
+    }
+}
