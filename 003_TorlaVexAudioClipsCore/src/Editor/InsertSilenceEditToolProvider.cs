@@ -45,7 +45,7 @@ namespace TorlaVex.AudioClips.Core.Editor
         /// <returns>音频读取器</returns>
         protected override AudioFileReader LoadReplaceAudio()
         {
-            string tempFile = AudioTempFileHelper.GetNewTempFilePath(".mp3");
+            string tempFile = AudioTempFileHelper.GetNewTempFilePath(".wav");
             // Each save gets a fresh provider starting at Position 0, because a provider whose
             // Position has reached Length yields no data.
             AudioWriterHelper.Save(tempFile, new SilenceWaveProvider(WaveFormat, r_duration));

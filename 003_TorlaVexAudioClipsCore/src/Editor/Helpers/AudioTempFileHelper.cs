@@ -78,7 +78,7 @@ namespace TorlaVex.AudioClips.Core.Editor.Helpers
         /// <param name="path">音频路径</param>
         /// <param name="waveFormat">音频格式</param>
         /// <returns>音频读取器</returns>
-        public static AudioFileReader ConvertAudio(string path, WaveFormat waveFormat)
+        public static AudioFileReader ConvertAudio(string path, WaveFormat waveFormat = null)
         {
             // Every call yields a new converted file. The caller owns the reader, and the file
             // stays on disk until Clear.

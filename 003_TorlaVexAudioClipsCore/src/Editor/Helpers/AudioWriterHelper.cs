@@ -26,7 +26,7 @@ namespace TorlaVex.AudioClips.Core.Editor.Helpers
         /// 所有拓展名对应的保存方法
         /// </summary>
         private static readonly Dictionary<string, Action<string, IWaveProvider, AudioWriterSettings>> r_s_saveDic = new Dictionary<string, Action<string, IWaveProvider, AudioWriterSettings>>(StringComparer.OrdinalIgnoreCase)
-        { };
+        { { ".wav", SaveWav }, { ".mp3", SaveMp3 }, { ".wma", SaveWma } };
 
         /// <summary>
         /// 将音频播放器的输出信息保存到输出路径指定文件

@@ -16,6 +16,7 @@ namespace TorlaVex.AudioClips.Core.Tools.Impls
                 RedirectStandardOutput = redirect,
                 RedirectStandardError = redirect,
             };
+            if (!string.IsNullOrEmpty(options.WorkingDirectory)) info.WorkingDirectory = options.WorkingDirectory;
             return Process.Start(info);
         }
 
@@ -58,5 +59,6 @@ namespace TorlaVex.AudioClips.Core.Tools
     {
         public string Arguments { get; set; }
         public bool WaitForExit { get; set; }
+        public string WorkingDirectory { get; set; }
     }
 }
