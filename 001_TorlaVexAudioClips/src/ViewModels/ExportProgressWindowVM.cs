@@ -6,7 +6,7 @@
  * keeps trying in the background to delete the unfinished output file. OpenOutputDir shows the
  * output file highlighted in Explorer.
  */
-using TorlaVex.AppCommon.Utils;
+using TorlaVex.AudioClips.Enums;
 using TorlaVexUI;
 using System;
 using System.Diagnostics;
@@ -183,7 +183,7 @@ namespace TorlaVex.AudioClips.ViewModels
                     int count = 0;
                     while (true)
                     {
-                        if (FileHelper.TryDeleteFile(OutputPath))
+                        if (TorlaVex.AppCommon.Utils.GetFileHelper().TryDeleteFile(OutputPath))
                         {
                             break;
                         }

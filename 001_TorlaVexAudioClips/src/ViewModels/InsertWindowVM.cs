@@ -7,6 +7,7 @@
  * result.
  */
 using TorlaVex.AudioClips.Core;
+using TorlaVex.AudioClips.Enums;
 using TorlaVexUI;
 using System;
 using System.IO;
