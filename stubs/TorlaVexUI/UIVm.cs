@@ -1,6 +1,7 @@
 // Stand-in for TorlaVexUI.UIVm (the maker's UI library view model base), built on MVVM Light's ObservableObject:
 // SetValue raises PropertyChanged when a value changes, EnsureCommand hands out one UICommand per command property.
 using System;
+using System.ComponentModel;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
@@ -8,8 +9,10 @@ using GalaSoft.MvvmLight;
 
 namespace TorlaVexUI
 {
-    public class UIVm : ObservableObject
+    public class UIVm : ObservableObject, INotifyPropertyChanging
     {
+        public event PropertyChangingEventHandler PropertyChanging;
+
         private readonly Dictionary<string, ICommand> _commands = new Dictionary<string, ICommand>();
 
         /// <summary>Stores the value and raises PropertyChanged when it differs; then runs onChanged. Returns whether it changed.</summary>
@@ -21,6 +24,9 @@ namespace TorlaVexUI
         }
 
         protected void OnPropertyChanged([CallerMemberName] string propertyName = null) => RaisePropertyChanged(propertyName);
+
+        protected void OnPropertyChanging([CallerMemberName] string propertyName = null)
+            => PropertyChanging?.Invoke(this, new PropertyChangingEventArgs(propertyName));
 
         protected void OnPropertiesChanged(params string[] propertyNames)
         {
