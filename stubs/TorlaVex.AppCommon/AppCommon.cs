@@ -16,6 +16,14 @@ namespace TorlaVex.AppCommon
         public string PackageNameLower => (Assembly.GetEntryAssembly()?.GetName().Name ?? "app").ToLowerInvariant();
         public string ExeDirectory => AppContext.BaseDirectory;
         public string UserConfigDirectory => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), PackageNameLower);
+
+        public string AppIcon { get; set; }
+        public string Version { get; set; }
+        public string Package { get; set; }
+        public string AnalysisPackage { get; set; }
+        public Torlavex.Models.App.PublishPlatform Platform { get; set; }
+        public string TorlavexApiKey { get; set; }
+        public string AppName { get; set; }
     }
 
     public static class AppReport
