@@ -1,6 +1,7 @@
 /*
  * Code-behind for the export progress dialog, which only adjusts whether a close may proceed.
  */
+using TorlaVex.AudioClips.Enums;
 using TorlaVex.AudioClips.ViewModels;
 using System.ComponentModel;
 using System.Windows;

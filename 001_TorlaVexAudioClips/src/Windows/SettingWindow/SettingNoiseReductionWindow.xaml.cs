@@ -21,9 +21,9 @@ namespace TorlaVex.AudioClips.Windows.SettingWindow
     {
         /// <summary>
         /// This value is shared by every instance for the life of the process. It starts at
-        /// Default, the third entry in NoiseLevelItems.
+        /// High, the third entry in NoiseLevelItems.
         /// </summary>
-        public static NoiseLevel LastSelectedLevel { get; set; } = NoiseLevel.Default;
+        public static NoiseLevel LastSelectedLevel { get; set; } = NoiseLevel.High;
 
         public NoiseLevel SelectedLevel { get; private set; }
 
@@ -33,10 +33,10 @@ namespace TorlaVex.AudioClips.Windows.SettingWindow
         /// </summary>
         public static NoiseLevelItem[] NoiseLevelItems { get; } = new NoiseLevelItem[]
         {
-            new NoiseLevelItem(NoiseLevel.QuiteLittle, GetXamlResources.GetXamlString("Key215")),
-            new NoiseLevelItem(NoiseLevel.Light, GetXamlResources.GetXamlString("Key216")),
-            new NoiseLevelItem(NoiseLevel.Default, GetXamlResources.GetXamlString("Key217")),
-            new NoiseLevelItem(NoiseLevel.StepUpAlittle, GetXamlResources.GetXamlString("Key218")),
+            new NoiseLevelItem(NoiseLevel.Low, GetXamlResources.GetXamlString("Key215")),
+            new NoiseLevelItem(NoiseLevel.Medium, GetXamlResources.GetXamlString("Key216")),
+            new NoiseLevelItem(NoiseLevel.High, GetXamlResources.GetXamlString("Key217")),
+            new NoiseLevelItem(NoiseLevel.VeryHigh, GetXamlResources.GetXamlString("Key218")),
         };
 
         public SettingNoiseReductionWindow()
