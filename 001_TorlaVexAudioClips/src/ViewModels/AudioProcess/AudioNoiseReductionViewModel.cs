@@ -28,9 +28,9 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
         public static NoiseLevelItem[] NoiseLevelItems { get; } = new NoiseLevelItem[]
         {
             new NoiseLevelItem(NoiseLevel.Low, "低"),
-            new NoiseLevelItem(NoiseLevel.Normal, "中"),
+            new NoiseLevelItem(NoiseLevel.Medium, "中"),
             new NoiseLevelItem(NoiseLevel.High, "高"),
-            new NoiseLevelItem(NoiseLevel.SuperHigh, "极高"),
+            new NoiseLevelItem(NoiseLevel.VeryHigh, "极高"),
         };
 
         private NoiseLevel _selectedLevel = NoiseLevel.Low;
