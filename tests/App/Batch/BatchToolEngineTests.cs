@@ -113,7 +113,7 @@ namespace TorlaVex.AudioClips.Tests.App.Batch
         [Fact]
         public void Merge_writes_the_summed_length()
         {
-            AssertLength(1.5, Run((h, d) => { h.CurrentTime = h.TotalTime; h.InsertAudio(h.CurrentTime, r_second); }));
+            AssertLength(1.5, Run((h, d) => h.InsertAudio(h.CurrentTime, r_second)));
         }
 
         [Fact]
