@@ -43,5 +43,13 @@ namespace TorlaVex.AudioClips.Core
         public int BitRate { get; set; } = -1;
         public int? Channels { get; set; }
         public int? SampleRate { get; set; }
+        /// <summary>
+        /// 放在导出音频前面的音频文件；为 null 时不加
+        /// </summary>
+        public string PrefixAudioFile { get; set; }
+        /// <summary>
+        /// 写入进度回调（0 到 100），写完时报 100
+        /// </summary>
+        public Action<double> ProgressCallback { get; set; }
     }
 }

@@ -150,9 +150,41 @@ namespace TorlaVex.AudioClips.Core
                 WaveFormat = WaveFormat.CreateIeeeFloatWaveFormat(settings?.SampleRate ?? format.SampleRate, settings?.Channels ?? format.Channels),
                 Quality = settings?.BitRate ?? -1,
             };
-            using (var clone = _editor.Clone())
+            using (var clone = (AudioEditorProvider)_editor.Clone())
             {
-                AudioWriterHelper.Save(savePath, clone, writerSettings);
+                if (!string.IsNullOrEmpty(settings?.PrefixAudioFile))
+                {
+                    clone.PushTrans(new InsertTransaction(TimeSpan.Zero, TimeSpan.Zero, settings.PrefixAudioFile));
+                }
+                IWaveProvider output = settings?.ProgressCallback == null ? clone : new ProgressWaveProvider(clone, settings.ProgressCallback);
+                AudioWriterHelper.Save(savePath, output, writerSettings);
+            }
+            settings?.ProgressCallback?.Invoke(100);
+        }
+
+        /// <summary>
+        /// Reports in percent how much of the audio the writer has read; it stays below 100, which
+        /// Save reports once the file is written (a conversion may still follow the read).
+        /// </summary>
+        private class ProgressWaveProvider : IWaveProvider
+        {
+            private readonly BaseAudioEditToolProvider r_source;
+            private readonly Action<double> r_callback;
+
+            public ProgressWaveProvider(BaseAudioEditToolProvider source, Action<double> callback)
+            {
+                r_source = source;
+                r_callback = callback;
+            }
+
+            public WaveFormat WaveFormat => r_source.WaveFormat;
+
+            public int Read(byte[] buffer, int offset, int count)
+            {
+                int read = r_source.Read(buffer, offset, count);
+                long length = r_source.Length;
+                if (length > 0) r_callback(Math.Min(99, r_source.Position * 100.0 / length));
+                return read;
             }
         }
 
