@@ -1,0 +1,6 @@
+// Stand-in for the maker's LSCore library: 001 imports it but uses no type from it; an internal
+// marker class makes that `using` line compile.
+namespace LSCore
+{
+    internal static class NamespaceMarker { }
+}
