@@ -1,0 +1,9 @@
+namespace TorlaVex.AudioClips.Tools
+{
+    /// <summary>
+    /// MVVM 公共帮助方法
+    /// </summary>
+    public static class MvvmCommonHelper
+    {
+    }
+}
