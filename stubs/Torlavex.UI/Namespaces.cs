@@ -1,5 +1,10 @@
-// Stand-in for Torlavex.UI.Utils, .Primitives and .HyperlinkButtons (the maker's UI library): 001 imports them
+// Stand-in for Torlavex.UI, Torlavex.UI.Utils, .Primitives and .HyperlinkButtons (the maker's UI library): 001 imports them
 // but uses no type from them; an internal marker class in each makes those `using` lines compile.
+namespace Torlavex.UI
+{
+    internal static class NamespaceMarker { }
+}
+
 namespace Torlavex.UI.Utils
 {
     internal static class NamespaceMarker { }

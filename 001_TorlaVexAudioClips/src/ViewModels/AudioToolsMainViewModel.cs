@@ -45,8 +45,7 @@ namespace TorlaVex.AudioClips.ViewModels
         public AudioToolClassifyModel _currentToolClassifyModel;
        
         /// <summary>
-        /// These lists stay empty until CreateSource runs, because the constructor does not fill
-        /// them.
+        /// The constructor fills these lists through CreateSource.
         /// </summary>
         public ObservableCollection<AudioToolClassifyModel> AudioConverterSource { get; set; } = new ObservableCollection<AudioToolClassifyModel>();
         public ObservableCollection<AudioToolClassifyModel> AudioProcessSource { get; set; } = new ObservableCollection<AudioToolClassifyModel>();
@@ -60,8 +59,9 @@ namespace TorlaVex.AudioClips.ViewModels
         {
             // The home page is built once and reused, so going back home shows the same instance
             // with its state kept, while every tool control is created anew on each selection.
-            HomePage = new HomePage();
+            HomePage = new AudioToolsMainControl();
             CurrentControl = HomePage;
+            CreateSource();
         }
         public ICommand AudioToolChangeCommand => EnsureCommand<AudioToolClassifyModel>(AudioToolChange);
         public ICommand CloseCommand => EnsureCommand<Window>(Close);

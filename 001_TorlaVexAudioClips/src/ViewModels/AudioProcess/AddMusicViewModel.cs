@@ -11,6 +11,7 @@ using TorlaVex.AudioClips.Enums;
 using TorlaVex.AudioClips.Helpers;
 using TorlaVex.AudioClips.Model;
 using TorlaVex.AudioClips.Tools;
+using TorlaVex.AudioClips.Core.Tools;
 using TorlaVex.AudioClips.Tools.Converts;
 using TorlaVexUI;
 using System;

@@ -11,6 +11,7 @@ using TorlaVex.AudioClips.Core;
 using TorlaVex.AudioClips.Helpers;
 using TorlaVex.AudioClips.Model;
 using TorlaVex.AudioClips.Tools;
+using TorlaVex.AudioClips.Core.Tools;
 using System;
 using System.IO;
 using System.Threading.Tasks;

@@ -12,6 +12,7 @@ using TorlaVex.AudioClips.Enums;
 using TorlaVex.AudioClips.Helpers;
 using TorlaVex.AudioClips.Model;
 using TorlaVex.AudioClips.Tools;
+using TorlaVex.AudioClips.Core.Tools;
 using System;
 using System.IO;
 using System.Threading.Tasks;

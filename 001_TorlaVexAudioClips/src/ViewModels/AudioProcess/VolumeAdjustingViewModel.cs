@@ -6,6 +6,7 @@
  */
 using TorlaVex.AudioClips.Enums;
 using TorlaVex.AudioClips.Helpers;
+using TorlaVex.AudioClips.Core.Tools;
 using TorlaVex.AudioClips.Model;
 using System;
 using System.IO;
