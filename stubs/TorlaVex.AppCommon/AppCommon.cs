@@ -28,12 +28,14 @@ namespace TorlaVex.AppCommon
 
     public static class AppReport
     {
-        public static void Report(string category, string action, string label, Dictionary<string, object> extra = null)
+        public static void Report(string category, string action, string label = "", Dictionary<string, object> extra = null)
         {
             Write($"{category}\t{action}\t{label}" + (extra == null ? "" : "\t" + Newtonsoft.Json.JsonConvert.SerializeObject(extra)));
         }
 
         public static void ReportException(Exception e) => Write(e.ToString());
+
+        public static void Report_Exit() => Write("exit");
 
         private static void Write(string line)
         {
