@@ -14,11 +14,6 @@ namespace TorlaVex.AudioClips.Models
     internal static class NamespaceMarker { }
 }
 
-namespace TorlaVex.AudioClips.ViewModels.Activity
-{
-    internal static class NamespaceMarker { }
-}
-
 namespace TorlaVex.AudioClips.ViewModels.Command
 {
     internal static class NamespaceMarker { }
