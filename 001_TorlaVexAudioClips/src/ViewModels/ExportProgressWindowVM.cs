@@ -183,7 +183,7 @@ namespace TorlaVex.AudioClips.ViewModels
                     int count = 0;
                     while (true)
                     {
-                        if (TorlaVex.AppCommon.Utils.GetFileHelper().TryDeleteFile(OutputPath))
+                        if (Core.Tools.Utils.GetFileHelper().TryDeleteFile(OutputPath))
                         {
                             break;
                         }

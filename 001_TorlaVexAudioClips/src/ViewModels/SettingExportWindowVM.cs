@@ -571,7 +571,7 @@ namespace TorlaVex.AudioClips.ViewModels
             {
                 if (CUI.ShowConfirmationMessageBox("提示", $"“{fileName}”已经存在，确定覆盖吗？") != CUIMessageBoxResult.Yes)
                 {
-                    TorlaVex.AppCommon.Utils.GetFileHelper().TryDeleteFile(nonVIPAudioPath);
+                    Core.Tools.Utils.GetFileHelper().TryDeleteFile(nonVIPAudioPath);
                     return;
                 }
             }
@@ -580,7 +580,7 @@ namespace TorlaVex.AudioClips.ViewModels
             // the error.
             if (string.Equals(SourceFilePath, OutputPath, StringComparison.OrdinalIgnoreCase))
             {
-                TorlaVex.AppCommon.Utils.GetFileHelper().TryDeleteFile(nonVIPAudioPath);
+                Core.Tools.Utils.GetFileHelper().TryDeleteFile(nonVIPAudioPath);
                 CUI.ShowErrorMessageBox($"无法覆盖源文件！");
                 return;
             }

@@ -24,7 +24,7 @@ namespace TorlaVex.AudioClips.Core.Tools
         /// <param name="key"></param>
         /// <param name="defaultValue"></param>
         /// <returns></returns>
-        T GetOrDefault<T>(string key, T defaultValue);
+        T GetOrDefault<T>(string key, T defaultValue = default);
 
         /// <summary>
         /// 获取是否存在名称值

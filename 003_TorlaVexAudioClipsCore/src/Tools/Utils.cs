@@ -49,6 +49,7 @@ namespace TorlaVex.AudioClips.Core.Tools
         public static IHelperFactory HelperFactory { get; } = new HelperFactory();
         public static IExecuteHelper GetExecuteHelper() => HelperFactory.Get<IExecuteHelper>();
         public static IFileHelper GetFileHelper() => HelperFactory.Get<IFileHelper>();
+        public static IDataHelper GetDataHelper() => HelperFactory.Get<IDataHelper>();
     }
 
     /// <summary>

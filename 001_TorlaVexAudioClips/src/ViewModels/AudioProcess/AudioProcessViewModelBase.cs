@@ -133,7 +133,7 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
         {
             // The stored value is read as a string. "0" selects Custom and loads the cached
             // folder; "1", a missing key or any other text falls back to Default.
-            var type = Utils.GetDataHelper().GetOrDefault<string>("SavePathType");
+            var type = Core.Tools.Utils.GetDataHelper().GetOrDefault<string>("SavePathType");
             switch (type)
             {
                 case "0":
@@ -213,7 +213,7 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
             CurrentSavePathType = type;
             // The choice is stored before the task paths are updated, so it is kept even if
             // creating the fallback folder later throws.
-            Utils.GetDataHelper().Set<SavePathType>("SavePathType", type);
+            Core.Tools.Utils.GetDataHelper().Set<SavePathType>("SavePathType", type);
             if (type == SavePathType.Custom)
             {
                 GetCustomSavePathByCache();
@@ -240,7 +240,7 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
             // A missing, empty or whitespace cached path falls back to a folder on the desktop,
             // created if absent. The fallback is not written back to the cache, so it is worked
             // out again on the next call.
-            CustomSavePath = Utils.GetDataHelper().GetOrDefault<string>("SavePath");
+            CustomSavePath = Core.Tools.Utils.GetDataHelper().GetOrDefault<string>("SavePath");
             if (string.IsNullOrWhiteSpace(CustomSavePath))
             {
                 CustomSavePath = Path.Combine(
@@ -276,7 +276,7 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
                 if (result == System.Windows.Forms.DialogResult.OK)
                 {
                     CustomSavePath = dialog.SelectedPath;
-                    Utils.GetDataHelper().Set<string>("SavePath", CustomSavePath);
+                    Core.Tools.Utils.GetDataHelper().Set<string>("SavePath", CustomSavePath);
                 }
             }
             // Reapplies the current type. In Custom mode GetCustomSavePathByCache rereads the path
