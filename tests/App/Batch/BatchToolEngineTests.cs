@@ -1,10 +1,16 @@
 // The batch tool view models build on AudioProcessViewModelBase, whose constructor registers a
 // drop handler on Application.Current.MainWindow (WPF), so these tests make the same engine calls
-// each tool's StartProcess makes: Load, the tool's edit over 0..Duration, Save.
+// each tool's StartProcess makes: Load, the tool's edit over 0..Duration, Save. Fade and
+// segmentation (Keep) take the engine paths that tests/Core already covers. The task model each
+// added file becomes is the program's own and runs here.
 using System;
 using System.IO;
 using NAudio.Wave;
 using TorlaVex.AudioClips.Core;
+using TorlaVex.AudioClips.Core.Editor;
+using TorlaVex.AudioClips.Core.Model;
+using TorlaVex.AudioClips.Enums;
+using TorlaVex.AudioClips.ViewModels.AudioProcess;
 using Xunit;
 
 namespace TorlaVex.AudioClips.Tests.App.Batch
@@ -87,24 +93,6 @@ namespace TorlaVex.AudioClips.Tests.App.Batch
         }
 
         [Fact]
-        public void Fade_in_silences_the_start()
-        {
-            var outPath = Run((h, d) => h.FadeIn(TimeSpan.Zero, TimeSpan.FromSeconds(0.5)));
-            using (var r = new AudioFileReader(outPath))
-            {
-                var buf = new float[441];
-                r.Read(buf, 0, buf.Length);
-                foreach (var v in buf) Assert.True(Math.Abs(v) < 0.05f);
-            }
-        }
-
-        [Fact]
-        public void Segmentation_keeps_the_chosen_range()
-        {
-            AssertLength(0.4, Run((h, d) => h.Keep(TimeSpan.FromSeconds(0.2), TimeSpan.FromSeconds(0.6))));
-        }
-
-        [Fact]
         public void Speed_change_doubles_speed_halves_length()
         {
             AssertLength(0.5, Run((h, d) => h.ChangeSpeed(TimeSpan.Zero, d, 2f, false)));
@@ -139,11 +127,98 @@ namespace TorlaVex.AudioClips.Tests.App.Batch
             AssertLength(1.0, Run((h, d) => h.ExtractingBGM(TimeSpan.Zero, d)));
         }
 
+        // Upward zero crossings of the first channel: a sine's frequency times its length.
+        private static int Crossings(string path)
+        {
+            using (var r = new AudioFileReader(path))
+            {
+                var buf = new float[r.WaveFormat.SampleRate * r.WaveFormat.Channels];
+                int read, count = 0; float last = 0;
+                while ((read = r.Read(buf, 0, buf.Length)) > 0)
+                    for (int i = 0; i < read; last = buf[i], i += r.WaveFormat.Channels)
+                        if (last < 0 && buf[i] >= 0) count++;
+                return count;
+            }
+        }
+
         [Fact]
-        public void Missing_source_fails_to_load()
+        public void Modulation_raises_the_pitch_and_keeps_length()
+        {
+            var outPath = Run((h, d) => h.PitchShift(TimeSpan.Zero, d, 400));
+            AssertLength(1.0, outPath);
+            // Four semitones up: sox's pitch effect rises by more than 1.2 times.
+            Assert.InRange(Crossings(outPath) / (double)Crossings(r_first), 1.2, 1.5);
+        }
+
+        [Fact]
+        public void Noise_reduction_lowers_what_the_profile_holds()
+        {
+            var outPath = Run((h, d) => h.Noise(TimeSpan.Zero, d, NoiseLevel.VeryHigh));
+            AssertLength(1.0, outPath);
+            Assert.True(Peak(outPath) < 0.45f);
+        }
+
+        [Fact]
+        public void Format_conversion_writes_the_chosen_format()
         {
             var helper = Factory.Instance.CreateAudioHelper();
-            Assert.ThrowsAny<Exception>(() => helper.Load(Path.Combine(r_dir, "missing.wav")));
+            helper.Load(r_first);
+            var outPath = Path.Combine(r_dir, "out.flac");
+            helper.Save(outPath, WavSettings());
+            helper.Unload();
+            Assert.Equal("fLaC", System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(outPath), 0, 4));
+        }
+
+        [Fact]
+        public void Compression_writes_a_smaller_file_and_add_cover_tags_it()
+        {
+            var helper = Factory.Instance.CreateAudioHelper();
+            helper.Load(r_first);
+            var compressed = Path.Combine(r_dir, "small.mp3");
+            helper.Compression(1, compressed);
+            Assert.True(new FileInfo(compressed).Length < new FileInfo(r_first).Length / 2);
+
+            var cover = Path.Combine(r_dir, "cover.png");
+            File.WriteAllBytes(cover, Convert.FromBase64String(
+                "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg=="));
+            var outPath = Path.Combine(r_dir, "covered.mp3");
+            var model = new AudioCoverModel { AuidoCoverPath = cover, Auidotitle = "Title", Artist = "Artist" };
+            Assert.True(AudioAddCoverHepler.SetAudioCover(model, outPath, compressed));
+            var tags = System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(outPath), 0, 4096);
+            Assert.Contains("APIC", tags);
+            Assert.Contains("Title", tags);
+        }
+
+        [Fact]
+        public void Task_model_reads_duration_and_takes_the_output_folder_of_its_path_type()
+        {
+            var custom = new AudioProcessTaskModel(new FileArgs { SourceFilePath = r_first, PathType = SavePathType.Custom, CustomPath = "/out" }, out bool customLoaded);
+            var beside = new AudioProcessTaskModel(new FileArgs { SourceFilePath = r_first, PathType = SavePathType.Default }, out bool besideLoaded);
+            Assert.True(customLoaded && besideLoaded);
+            Assert.Equal(TaskState.Loaded, custom.DisplayStatus);
+            Assert.InRange(custom.Duration.TotalSeconds, 0.95, 1.05);
+            Assert.Equal("/out", custom.OutPutPath);
+            Assert.Equal(r_dir, beside.OutPutPath);
+        }
+
+        [Fact]
+        public void Task_model_of_a_missing_file_is_not_loaded()
+        {
+            var model = new AudioProcessTaskModel(new FileArgs { SourceFilePath = Path.Combine(r_dir, "missing.wav") }, out bool loaded);
+            Assert.False(loaded);
+            Assert.Equal(TaskState.None, model.DisplayStatus);
+            Assert.Null(model.FileName);
+        }
+
+        [Fact]
+        public void Task_progress_shows_percent_and_one_hundred_when_done()
+        {
+            var model = new AudioProcessTaskModel(new FileArgs { SourceFilePath = r_first }, out _);
+            var changed = new System.Collections.Generic.List<string>();
+            model.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+            model._pvc.Done();
+            Assert.Equal("100", model.ExecuteProgressFormat);
+            Assert.Contains(nameof(model.ExecuteProgressFormat), changed);
         }
     }
 }

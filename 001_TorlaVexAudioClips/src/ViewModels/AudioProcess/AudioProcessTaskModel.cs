@@ -147,6 +147,7 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
             set
             {
                 SetValue(ref executeProgress, value);
+                OnPropertyChanged(nameof(ExecuteProgressFormat));
             }
         }
 
@@ -225,7 +226,7 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
 
         private void _pvc_Completed(object sender, EventArgs e)
         {
-            ExecuteProgress = 100;
+            ExecuteProgress = 1;
         }
         #endregion
 
