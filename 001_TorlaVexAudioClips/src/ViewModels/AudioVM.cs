@@ -7,6 +7,7 @@
  */
 using TorlaVex.AudioClips.Core;
 using TorlaVex.AudioClips.Core.Editor;
+using TorlaVex.AudioClips.Core.Enums;
 using TorlaVex.AudioClips.Enums;
 using TorlaVex.AudioClips.Windows.SettingWindow;
 using TorlaVexUI;
@@ -270,7 +271,8 @@ namespace TorlaVex.AudioClips.ViewModels
         {
             if (!AudioHelper.IsLoad) return;
             var window = new SettingAudioModulationWindow();
-            if (ShowDialog(window, null) && window.comboBox.SelectedValue is int cents) PitchShift(cents);
+            // A level of n keys shifts by n * 100 cents, as the batch pitch tool's "+n键" items do.
+            if (ShowDialog(window, null) && window.comboBox.SelectedValue is ToneSandhiLevelEnum level) PitchShift(((int)level + 1) * 100);
         }
 
         private void ShowNoiseReductionWindow()
