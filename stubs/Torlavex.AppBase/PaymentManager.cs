@@ -22,7 +22,8 @@ namespace Torlavex.AppBase
 
         public void AutoQueryQrcodePayState() => IsAutoQueryQrcodePayState = true;
 
-        public void RegisterGoodsWindow<TWindow, TVm>() where TWindow : Window, new() where TVm : GoodsWindowVm, new()
+        // TWindow is not constrained to Window: that constraint made this class fail to load where WPF is absent.
+        public void RegisterGoodsWindow<TWindow, TVm>() where TWindow : new() where TVm : GoodsWindowVm, new()
         {
             _goodsWindowType = typeof(TWindow);
             _goodsVmType = typeof(TVm);
