@@ -106,7 +106,7 @@ namespace TorlaVex.AudioClips.ViewModels
                 // On .NET Framework, Process.Start with a URL string goes through the shell, which
                 // normally opens the default browser. The empty catch swallows any launch failure,
                 // so the help command never raises an error to the UI.
-                Process.Start(url);
+                Process.Start(new ProcessStartInfo(url) { UseShellExecute = true });
             }
             catch
             {
