@@ -51,7 +51,16 @@ namespace Torlavex.AppBase
 
         public void OpenFeedbackWindow(Window owner) => ShowServiceUnavailable(owner);
 
-        public void OpenComplaintsWindow(Window owner) => ShowServiceUnavailable(owner);
+        /// <summary>
+        /// Opens the program's own complaint form (TorlaVexAppCommonEx's ComplaintSuggestionView,
+        /// which references this project and so is found by name).
+        /// </summary>
+        public void OpenComplaintsWindow(Window owner)
+        {
+            var form = (Window)Activator.CreateInstance(Type.GetType("TorlaVex.AppCommonEx.WindowEx.ComplaintSuggestionView, TorlaVexAppCommonEx", true));
+            form.Owner = owner;
+            form.ShowDialog();
+        }
 
         private static void ShowServiceUnavailable(Window owner)
         {
