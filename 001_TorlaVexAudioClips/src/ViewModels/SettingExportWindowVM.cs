@@ -693,7 +693,7 @@ namespace TorlaVex.AudioClips.ViewModels
         {
             try
             {
-                System.Diagnostics.Process.Start(OutputFolder);
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(OutputFolder) { UseShellExecute = true });
             }
             catch { }
         }
