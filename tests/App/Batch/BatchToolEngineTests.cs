@@ -5,6 +5,7 @@
 // added file becomes is the program's own and runs here.
 using System;
 using System.IO;
+using System.Linq;
 using NAudio.Wave;
 using TorlaVex.AudioClips.Core;
 using TorlaVex.AudioClips.Core.Editor;
@@ -98,10 +99,33 @@ namespace TorlaVex.AudioClips.Tests.App.Batch
             AssertLength(0.5, Run((h, d) => h.ChangeSpeed(TimeSpan.Zero, d, 2f, false)));
         }
 
-        [Fact]
-        public void Merge_writes_the_summed_length()
+        // Peak of the first channel between two times.
+        private static float PeakBetween(string path, double from, double to)
         {
-            AssertLength(1.5, Run((h, d) => h.InsertAudio(h.CurrentTime, r_second)));
+            using (var r = new AudioFileReader(path))
+            {
+                r.CurrentTime = TimeSpan.FromSeconds(from);
+                var buf = new float[(int)((to - from) * r.WaveFormat.SampleRate) * r.WaveFormat.Channels];
+                int read = r.Read(buf, 0, buf.Length);
+                return buf.Take(read).Where((v, i) => i % r.WaveFormat.Channels == 0).Max(Math.Abs);
+            }
+        }
+
+        [Fact]
+        public void Merge_joins_the_files_in_list_order()
+        {
+            // AudioMergeViewModel.StartProcess: load the first file, insert each next one at the
+            // helper's TotalTime, save once. (Its base class holds WPF Visibility fields, so the
+            // view model itself can't be loaded here.)
+            var outPath = Run((h, d) =>
+            {
+                h.InsertAudio(h.TotalTime, WriteWav("mb.wav", 0.5, 660, 0.5));
+                h.InsertAudio(h.TotalTime, WriteWav("mc.wav", 0.5, 330, 0.8));
+            }, WriteWav("ma.wav", 1.0, 440, 0.2));
+            AssertLength(2.0, outPath);
+            Assert.InRange(PeakBetween(outPath, 0.1, 0.9), 0.15f, 0.25f);
+            Assert.InRange(PeakBetween(outPath, 1.1, 1.4), 0.45f, 0.55f);
+            Assert.InRange(PeakBetween(outPath, 1.6, 1.9), 0.75f, 0.85f);
         }
 
         [Fact]

@@ -70,9 +70,8 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
 
                 foreach (var item in sourceModels)
                 {
-                    // Each file goes in at whatever AudioHelper.CurrentTime holds at that moment,
-                    // in queue order.
-                    AudioHelper.InsertAudio(AudioHelper.CurrentTime, item.SourceFilePath);
+                    // Each file goes in at the end of what is already merged, in queue order.
+                    AudioHelper.InsertAudio(AudioHelper.TotalTime, item.SourceFilePath);
                 }
 
                 AudioHelper.Save(path, settings);
