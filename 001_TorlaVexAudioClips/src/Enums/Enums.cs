@@ -39,5 +39,5 @@ namespace TorlaVex.AudioClips.Enums
 
     public enum FadeType { FadeIn, FadeOut }
 
-    public enum AddFileBehaviorType { ClickTabItem }
+    public enum AddFileBehaviorType { ClickTabItem, ClickAddButton }
 }
