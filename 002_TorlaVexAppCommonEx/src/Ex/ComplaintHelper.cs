@@ -3,7 +3,8 @@
  * with WebClient to a fixed endpoint, and returns true only when the JSON reply's code field reads
  * 200. Text fields are written first, then one part named file per existing image, then the
  * closing boundary. Missing image paths are skipped, while network, file and JSON parse errors
- * reach the caller as exceptions.
+ * reach the caller as exceptions. The COMPLAINTS_URL environment variable, when set, takes the
+ * fixed endpoint's place.
  */
 using Newtonsoft.Json.Linq;
 using System;
@@ -88,7 +89,7 @@ namespace TorlaVex.AppCommonEx.Ex
                         
                         //放行图片
                         client.Headers[HttpRequestHeader.Accept] = "*/*";
-                        var data = await client.UploadDataTaskAsync(ComplaintsUrl, method, stream.ToArray());
+                        var data = await client.UploadDataTaskAsync(Environment.GetEnvironmentVariable("COMPLAINTS_URL") ?? ComplaintsUrl, method, stream.ToArray());
                         var result = Encoding.UTF8.GetString(data, 0, data.Length);
                         var jObj = JObject.Parse(result);
                         // A numeric 200 also converts to the string "200"; a missing code field
