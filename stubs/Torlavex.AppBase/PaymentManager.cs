@@ -1,8 +1,10 @@
 // Stand-in for the maker's payment service (Torlavex.AppBase AppManager.Current.Payment) and its goods
 // window view model base (Torlavex.AppBase.Pay.GoodsWindowVm): the registered goods window opens, but there
-// is no store or payment server, so there are no goods, no order is created and every payment ends unpaid.
+// is no store or payment server, so loading goods fails and the window lists the demo goods below instead;
+// no order is created and every payment ends unpaid.
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Media;
@@ -14,6 +16,15 @@ namespace Torlavex.AppBase
 {
     public class PaymentManager
     {
+        /// <summary>Demo goods listed when the store can't be reached: one per plan type, highest price first (plan, price, list price).</summary>
+        internal static readonly (VipType Type, decimal Price, decimal OrgPrice)[] DemoGoods =
+        {
+            (VipType.Year2, 68, 168),
+            (VipType.Year, 58, 98),
+            (VipType.Season, 38, 68),
+            (VipType.Normal, 28, 48),
+        };
+
         private Type _goodsWindowType;
         private Type _goodsVmType;
 
@@ -47,8 +58,9 @@ namespace Torlavex.AppBase
             window.ShowDialog();
         }
 
-        /// <summary>No store here: there are no goods to sell.</summary>
-        public Task<GoodsInfo[]> GetGoodsByIdsAsync(params string[] ids) => Task.FromResult(Array.Empty<GoodsInfo>());
+        /// <summary>No store here: the goods can't be loaded.</summary>
+        public Task<GoodsInfo[]> GetGoodsByIdsAsync(params string[] ids)
+            => Task.FromException<GoodsInfo[]>(new InvalidOperationException("No store in this build."));
 
         /// <summary>No payment server: the order ends unpaid.</summary>
         public Task<bool> OpenPayWindowAsync(OrderInfo orderInfo) => Task.FromResult(false);
@@ -101,9 +113,16 @@ namespace Torlavex.AppBase.Pay
         protected virtual async Task LoadGoodsAsync()
         {
             IsGoodsLoading = true;
-            GoodsCollection.Clear();
-            foreach (var goods in await AppManager.Current.Payment.GetGoodsByIdsAsync())
-                GoodsCollection.Add(goods);
+            try
+            {
+                GoodsCollection.Clear();
+                foreach (var goods in await AppManager.Current.Payment.GetGoodsByIdsAsync())
+                    GoodsCollection.Add(goods);
+            }
+            catch
+            {
+                ShowDemoGoods();
+            }
             IsGoodsLoading = false;
         }
 
@@ -124,11 +143,13 @@ namespace Torlavex.AppBase.Pay
             IsQrcodeLoading = false;
         }
 
-        /// <summary>Shows the goods list empty with an error state when the goods can't be loaded.</summary>
+        /// <summary>Lists the demo goods when the goods can't be loaded and selects the first; no QR code can be made for them.</summary>
         protected void ShowDemoGoods()
         {
             GoodsCollection.Clear();
-            SelectedGoods = null;
+            foreach (var (type, price, orgPrice) in PaymentManager.DemoGoods)
+                GoodsCollection.Add(new GoodsInfo { Id = "demo_" + type, VipType = type, Price = price, OrgPrice = orgPrice });
+            SelectedGoods = GoodsCollection.FirstOrDefault();
             QrcodeError = true;
         }
     }

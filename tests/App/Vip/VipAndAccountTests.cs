@@ -1,8 +1,10 @@
 // VIP, account, AB group and feedback rules, through the program's own view models. The payment
-// stand-in sells no goods and never signs anyone in, so goods for the price text are handed in here.
+// stand-in reaches no store (the pages list its demo goods, which UpdateGoods never sees) and never
+// signs anyone in, so goods for the price text are handed in here.
 // Not reachable without the WPF runtime: TorlavexApp (built on TorlavexAppCore<App>, App is a WPF
-// Application) with its coupon countdown and IsCouponClaimed, CountdownTimer (DispatcherTimer), the
-// QR code order (ImageSource), FeedbackWindowVM.OK (takes a Window) and every gate that opens the
+// Application) with its coupon countdown and IsCouponClaimed, which the coupon claim and the
+// countdown's end read, CountdownTimer (DispatcherTimer), the QR code order (ImageSource) that
+// LoadAsync makes after the goods, FeedbackWindowVM.OK (takes a Window) and every gate that opens the
 // goods window over Application.Current.MainWindow.
 using System;
 using System.Linq;
@@ -57,7 +59,7 @@ namespace TorlaVex.AudioClips.Tests.App.Vip
         }
 
         [Fact]
-        public async Task BuyPages_WithNoGoodsFromTheStore_ListAndSelectNothing()
+        public async Task BuyPages_WhenTheStoreCantBeReached_ListADemoPlanPerType_FirstSelected()
         {
             var buy = new BuyVipVm();
             var store = new StoreVipVm();
@@ -67,11 +69,10 @@ namespace TorlaVex.AudioClips.Tests.App.Vip
 
             foreach (GoodsWindowVm vm in new GoodsWindowVm[] { buy, store })
             {
-                Assert.Empty(vm.GoodsCollection);
-                Assert.Null(vm.SelectedGoods);
+                // The lifetime plan is there for the coupon claim and the countdown's end to find.
+                Assert.Equal(new[] { VipType.Year2, VipType.Year, VipType.Season, VipType.Normal }, vm.GoodsCollection.Select(g => g.VipType));
+                Assert.Same(vm.GoodsCollection[0], vm.SelectedGoods);
                 Assert.False(vm.IsGoodsLoading);
-                // ShowDemoGoods, the pages' failure path, would set this.
-                Assert.False(vm.QrcodeError);
             }
         }
 
