@@ -1,9 +1,11 @@
 // Editor jobs of 003 through Factory.Instance.CreateAudioHelper() on a short WAV written here.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using NAudio.Wave;
 using TorlaVex.AudioClips.Core;
+using TorlaVex.AudioClips.Core.Editor.Helpers;
 using Xunit;
 
 namespace TorlaVexAudioClips.Tests.Core
@@ -128,6 +130,33 @@ namespace TorlaVexAudioClips.Tests.Core
             Assert.True(_helper.HasCopyAudioData());
             Assert.False(_helper.CanUndo);
             Assert.Equal(1.0, _helper.TotalTime.TotalSeconds, 2);
+        }
+
+        [Fact]
+        public void Volume_AndSpeed_PassFractionsToSoxInACommaCulture()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                _helper.SetVolume(S(0), S(1), 0.5f);
+                Assert.InRange(Samples().Max(Math.Abs), 0.2f, 0.3f);
+                _helper.ChangeSpeed(S(0), S(1), 1.5f, true);
+                Assert.Equal(0.67, _helper.TotalTime.TotalSeconds, 1);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void SaveAudio_WritesTheRangeInTheGivenFormat()
+        {
+            using var reader = new AudioFileReader(_wav);
+            var path = AudioTempFileHelper.SaveAudio(reader, S(0), S(0.5), ".flac");
+            Assert.Equal(".flac", Path.GetExtension(path));
+            Assert.Equal("fLaC", System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(path), 0, 4));
         }
 
         [Fact]

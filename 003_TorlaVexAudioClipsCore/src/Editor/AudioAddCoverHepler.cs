@@ -65,7 +65,7 @@ namespace TorlaVex.AudioClips.Core.Editor
                 FileName = ffmpegPath,
                 Arguments = @" -i " + '\"' + filePath + '\"' + " -map 0:v -c:v copy " + '\"' + coverImagePath + '\"' + " -f ffmetadata " + '\"' + txtInfoPath + '\"',
             };
-            var ffmpeg = new Process { StartInfo = imageStartInfo };
+            using var ffmpeg = new Process { StartInfo = imageStartInfo };
             // The caller is blocked until ffmpeg exits. The exit code is not read, so the result
             // depends only on which files exist afterwards.
             ffmpeg.Start();
@@ -93,15 +93,16 @@ namespace TorlaVex.AudioClips.Core.Editor
         {
             string ffmpegPath = Path.Combine(AppInfo.Current.ExeDirectory, "Libs", "ffmpeg_x64", "ffmpeg.exe");
             // -map 0 -map 1 takes all streams of the audio and of the picture. -c copy keeps them
-            // without re-encoding, and each -metadata option replaces one tag in the output.
+            // without re-encoding, and each -metadata option replaces one tag in the output. -y
+            // overwrites a file already at savePath, so what exists afterwards is this output.
             ProcessStartInfo startInfo = new ProcessStartInfo
             {
                 UseShellExecute = false,
                 CreateNoWindow = true,
                 FileName = ffmpegPath,
-                Arguments = $@" -i " + '\"' + sourcePath + '\"' + " -i " + '\"' + audioCover.AuidoCoverPath + '\"' + $" -map 0 -map 1 -c copy -metadata title=\"{EscapeArgument(audioCover.Auidotitle)}\" -metadata artist=\"{EscapeArgument(audioCover.Artist)}\" -metadata album=\"{EscapeArgument(audioCover.AuidoAlbum)}\"  -metadata date=\"{EscapeArgument(audioCover.AlbumTime)}\"  -metadata genre=\"{EscapeArgument(audioCover.Genre)}\"  \"" + savePath + "\" ",
+                Arguments = $@" -y -i " + '\"' + sourcePath + '\"' + " -i " + '\"' + audioCover.AuidoCoverPath + '\"' + $" -map 0 -map 1 -c copy -metadata title=\"{EscapeArgument(audioCover.Auidotitle)}\" -metadata artist=\"{EscapeArgument(audioCover.Artist)}\" -metadata album=\"{EscapeArgument(audioCover.AuidoAlbum)}\"  -metadata date=\"{EscapeArgument(audioCover.AlbumTime)}\"  -metadata genre=\"{EscapeArgument(audioCover.Genre)}\"  \"" + savePath + "\" ",
             };
-            var ffmpeg = new Process { StartInfo = startInfo };
+            using var ffmpeg = new Process { StartInfo = startInfo };
             ffmpeg.Start();
             ffmpeg.WaitForExit();
             // Success is judged only by the output file existing once ffmpeg has exited.

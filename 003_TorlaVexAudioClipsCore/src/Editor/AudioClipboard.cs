@@ -67,16 +67,17 @@ namespace TorlaVex.AudioClips.Core.Editor
             {
                 try
                 {
-                    // Each copy gets a fresh temp path, and the property is updated before the
-                    // save runs.
-                    CurrentCopyFilePath = AudioTempFileHelper.GetNewTempFilePath(".wav");
+                    // Each copy gets a fresh temp path, and the property takes it only once the
+                    // save has run, so a failed copy keeps the previous clip.
+                    var copyFilePath = AudioTempFileHelper.GetNewTempFilePath(".wav");
 
                     // The provider is wrapped so that only the selected range from start to end is
                     // written.
                     var selectdRangeProvider = new SelectedRangeEditToolProvider(start, end);
                     selectdRangeProvider.Init(provider);
 
-                    AudioWriterHelper.Save(CurrentCopyFilePath, selectdRangeProvider);
+                    AudioWriterHelper.Save(copyFilePath, selectdRangeProvider);
+                    CurrentCopyFilePath = copyFilePath;
                 }
                 catch
                 {

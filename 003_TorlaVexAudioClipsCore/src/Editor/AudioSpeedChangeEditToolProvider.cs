@@ -8,6 +8,7 @@ using NAudio.Wave;
 using TorlaVex.AudioClips.Core.Editor.Helpers;
 using TorlaVex.AudioClips.Core.Tools;
 using System;
+using System.Globalization;
 using System.IO;
 
 namespace TorlaVex.AudioClips.Core.Editor
@@ -37,7 +38,7 @@ namespace TorlaVex.AudioClips.Core.Editor
             var arg = r_highQuality ? "tempo" : "speed";
             Utils.GetExecuteHelper().Run(sox_path, new ExecuteOptions
             {
-                Arguments = $"\"{sourcePath}\" \"{target}\" {arg} {r_speed}",
+                Arguments = $"\"{sourcePath}\" \"{target}\" {arg} {r_speed.ToString(CultureInfo.InvariantCulture)}",
                 WaitForExit = true
             }); ;
             //读取并返回

@@ -9,6 +9,7 @@ using NAudio.Wave;
 using TorlaVex.AudioClips.Core.Editor.Helpers;
 using TorlaVex.AudioClips.Core.Tools;
 using System;
+using System.Globalization;
 using System.IO;
 
 namespace TorlaVex.AudioClips.Core.Editor
@@ -69,7 +70,7 @@ namespace TorlaVex.AudioClips.Core.Editor
                         var trimTemp = AudioTempFileHelper.GetNewTempFilePath();
                         Utils.GetExecuteHelper().Run(sox_path, new ExecuteOptions
                         {
-                            Arguments = $"\"{sourcePath}\" \"{trimTemp}\" trim 0 {(float)trimDuration.TotalSeconds}",
+                            Arguments = $"\"{sourcePath}\" \"{trimTemp}\" trim 0 {((float)trimDuration.TotalSeconds).ToString(CultureInfo.InvariantCulture)}",
                             WaitForExit = true
                         });
                         Utils.GetFileHelper().TryDeleteFile(sourcePath);
@@ -101,7 +102,7 @@ namespace TorlaVex.AudioClips.Core.Editor
                 var trimTemp = AudioTempFileHelper.GetNewTempFilePath();
                 Utils.GetExecuteHelper().Run(sox_path, new ExecuteOptions
                 {
-                    Arguments = $"\"{sourcePath}\" \"{trimTemp}\" trim 0 {(float)(EndTime - BeginTime).TotalSeconds}",
+                    Arguments = $"\"{sourcePath}\" \"{trimTemp}\" trim 0 {((float)(EndTime - BeginTime).TotalSeconds).ToString(CultureInfo.InvariantCulture)}",
                     WaitForExit = true
                 });
                 Utils.GetFileHelper().TryDeleteFile(sourcePath);
@@ -110,7 +111,7 @@ namespace TorlaVex.AudioClips.Core.Editor
             var mergeFilePath = AudioTempFileHelper.GetNewTempFilePath();
             // -m mixes the inputs and -v scales the file named right after it, so only the music's
             // volume changes while the saved range keeps its level.
-            string arg = $"-m -v{r_bgmVolume} \"{sourcePath}\" \"{originalSourcePath}\" \"{mergeFilePath}\"";
+            string arg = $"-m -v{r_bgmVolume.ToString(CultureInfo.InvariantCulture)} \"{sourcePath}\" \"{originalSourcePath}\" \"{mergeFilePath}\"";
 
             Utils.GetExecuteHelper().Run(sox_path, new ExecuteOptions
             {

@@ -188,6 +188,9 @@ namespace TorlaVex.AudioClips.Core.Editor
 
             _startFloatPos = _startPos / 4;
             _endFloatPos = _endPos / 4;
+            // Segments that Clone already made are released before new ones replace them.
+            _beginSampleProvider?.Dispose();
+            _endSampleProvider?.Dispose();
             CreateSampleProvider(out _beginSampleProvider, out _endSampleProvider);
         }
 

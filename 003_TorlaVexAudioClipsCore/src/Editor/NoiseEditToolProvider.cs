@@ -7,6 +7,7 @@
 using TorlaVex.AudioClips.Core.Editor.Helpers;
 using TorlaVex.AudioClips.Core.Tools;
 using System;
+using System.Globalization;
 using System.IO;
 using NAudio.Wave;
 
@@ -55,7 +56,7 @@ namespace TorlaVex.AudioClips.Core.Editor
             var distFile = AudioTempFileHelper.GetNewTempFilePath(".wav");
             // The enum's integer value is read as a percentage, so a value of 21 becomes "0.21".
             // ToString formats it with the current culture.
-            var amount = (((int)r_level) / 100d).ToString("0.00");
+            var amount = (((int)r_level) / 100d).ToString("0.00", CultureInfo.InvariantCulture);
             // -n sends the audio to the null output and noiseprof writes only the profile.
             // WaitForExit makes sure the profile exists before the second run reads it.
             Utils.GetExecuteHelper().Run(soxPath, new ExecuteOptions()

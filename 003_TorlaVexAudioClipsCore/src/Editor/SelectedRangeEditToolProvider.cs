@@ -39,11 +39,11 @@ namespace TorlaVex.AudioClips.Core.Editor
             get
             { 
                 // The relative position is the source position minus the range start, floored at 0
-                // when the source is still before the range.
+                // when the source is still before the range and capped at the range's Length.
                 long pos = base.Position - _startPos;
 
                 if (pos < 0) pos = 0;
-                if (pos > _endPos) pos = this._endPos;
+                if (pos > Length) pos = Length;
                 return pos;
             }
             set

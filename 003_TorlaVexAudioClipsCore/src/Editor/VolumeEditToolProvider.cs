@@ -6,6 +6,7 @@
 using TorlaVex.AudioClips.Core.Editor.Helpers;
 using TorlaVex.AudioClips.Core.Tools;
 using System;
+using System.Globalization;
 using System.IO;
 
 namespace TorlaVex.AudioClips.Core.Editor
@@ -50,10 +51,10 @@ namespace TorlaVex.AudioClips.Core.Editor
             var soxPath = Path.Combine(AppInfo.Current.ExeDirectory, "Libs", "SOX", "sox.exe");
             var distFile = AudioTempFileHelper.GetNewTempFilePath(".wav");
             // The float goes to vol as a linear amplitude factor, so 0.5 halves the amplitude and
-            // 2 doubles it. It is formatted with the current culture.
+            // 2 doubles it. It is formatted with the invariant culture, the decimal point SoX reads.
             Utils.GetExecuteHelper().Run(soxPath, new ExecuteOptions()
             {
-                Arguments = $"\"{sourceFile}\" \"{distFile}\" vol {r_volume}",
+                Arguments = $"\"{sourceFile}\" \"{distFile}\" vol {r_volume.ToString(CultureInfo.InvariantCulture)}",
                 WaitForExit = true
             });
             // The returned reader holds its own converted copy, separate from SoX's output.

@@ -32,12 +32,11 @@ namespace TorlaVex.AudioClips.Core.Enums
                 // Setting the same type again returns at once and skips the check.
                 if (_enumType == value) return;
 
-                // A Nullable<T> is unwrapped only for the IsEnum check; the type as given is what
-                // gets stored.
+                // A Nullable<T> is unwrapped, and the enum type T is what gets checked and stored.
                 var enumType = Nullable.GetUnderlyingType(value) ?? value;
 
                 if (!enumType.IsEnum) throw new ArgumentException("Type must be an Enum.");
-                _enumType = value;
+                _enumType = enumType;
             }
         }
 

@@ -205,7 +205,9 @@ namespace TorlaVex.AudioClips.Tests.App.Batch
             var cover = Path.Combine(r_dir, "cover.png");
             File.WriteAllBytes(cover, Convert.FromBase64String(
                 "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg=="));
+            // A file already at the save path is replaced.
             var outPath = Path.Combine(r_dir, "covered.mp3");
+            File.WriteAllBytes(outPath, new byte[4096]);
             var model = new AudioCoverModel { AuidoCoverPath = cover, Auidotitle = "Title", Artist = "Artist" };
             Assert.True(AudioAddCoverHepler.SetAudioCover(model, outPath, compressed));
             var tags = System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(outPath), 0, 4096);

@@ -2,7 +2,7 @@
  * Manages the editor's scratch audio files in one folder under the user data directory.
  * GetNewTempFilePath hands out sequential names from a static counter. The conversion and
  * range-saving helpers each write a new file at such a path, all under one shared lock. Clear
- * resets the counter and deletes whatever it can from the folder.
+ * deletes whatever it can from the folder and resets the counter when nothing was left behind.
  */
 using NAudio.Wave;
 using TorlaVex.AudioClips.Core.Tools;
@@ -96,7 +96,7 @@ namespace TorlaVex.AudioClips.Core.Editor.Helpers
         {
             lock (LockObject)
             {
-                string distFile = GetNewTempFilePath();
+                string distFile = GetNewTempFilePath(ext);
                 // The range provider limits writing to the start-to-end slice, so only that part
                 // of the provider is saved.
                 var tool = new SelectedRangeEditToolProvider(start, end);
@@ -112,17 +112,19 @@ namespace TorlaVex.AudioClips.Core.Editor.Helpers
         {
             lock (LockObject)
             {
-                // Numbering starts again at a_0 after clearing.
-                CurrentIndex = 0;
                 // Delete errors, such as a file still held open, are ignored one file at a time,
                 // and a missing folder is ignored as a whole.
+                var kept = false;
                 try
                 {
                     string[] paths = Directory.GetFiles(TempFileDirectory);
                     foreach (string path in paths)
-                        try { File.Delete(path); } catch { };
+                        try { File.Delete(path); } catch { kept = true; };
                 }
                 catch { }
+                // Numbering starts again at a_0 after clearing, unless a file was kept: then it goes
+                // on, so no new temp path names a file still held open.
+                if (!kept) CurrentIndex = 0;
             }
         }
     }

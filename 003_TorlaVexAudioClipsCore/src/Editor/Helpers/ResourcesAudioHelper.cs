@@ -42,6 +42,7 @@ namespace TorlaVex.AudioClips.Core.Editor.Helpers
             }
 
             // FileMode.Create replaces any existing file at outputPath.
+            using (temp.Stream)
             using (FileStream fileStream = new FileStream(outputPath, FileMode.Create))
             {
                 temp.Stream.CopyTo(fileStream);
