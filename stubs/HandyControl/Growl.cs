@@ -23,5 +23,10 @@ namespace HandyControl.Controls
         {
             MessageBox.Show(info.ShowDateTime ? $"{info.Message}\n{System.DateTime.Now}" : info.Message);
         }
+
+        public static void Error(HandyControl.Data.GrowlInfo info)
+        {
+            MessageBox.Show(info.ShowDateTime ? $"{info.Message}\n{System.DateTime.Now}" : info.Message, "", MessageBoxButton.OK, MessageBoxImage.Error);
+        }
     }
 }

@@ -2,10 +2,10 @@
  * Backs the complaint form: the phone and order numbers are checked through IDataErrorInfo against
  * their data-annotation attributes, and Commit sends them with the complaint text to
  * ComplaintHelper. Validation stays silent while IsInitialize is true, which lasts until either
- * checked field is first assigned. Validate raises change notifications for the attributed
- * properties so bound views re-read the indexer, and that keeps ErrorDictionary in step with the
- * current errors. Commit goes ahead only when that dictionary is empty, then closes through
- * CloseAction and the window it was given.
+ * checked field is first assigned or the form is submitted. Validate raises change notifications
+ * for the attributed properties so bound views re-read the indexer, and that keeps ErrorDictionary
+ * in step with the current errors. Commit goes ahead only when that dictionary is empty, and once
+ * the complaint was sent it closes through CloseAction and the window it was given.
  */
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
@@ -118,8 +118,10 @@ namespace TorlaVex.AppCommonEx.ViewModels
         /// </summary>
         private async void Commit(System.Windows.Window _Window)
         {
-            // Validate only raises notifications; the errors reach ErrorDictionary when the
-            // indexer is read for them.
+            // Submitting ends the quiet phase, so empty fields are checked too. Validate only
+            // raises notifications; the errors reach ErrorDictionary when the indexer is read for
+            // them.
+            IsInitialize = false;
             Validate();
             if (ErrorDictionary.Any()) return;
 
@@ -137,9 +139,15 @@ namespace TorlaVex.AppCommonEx.ViewModels
             var result = await ComplaintHelper.ComplaintAsync(dic);
 
             if (result) Growl.Success(new GrowlInfo { Message = "提交成功", ShowDateTime = true, ShowCloseButton = true, WaitTime = 2, FlowDirection = FlowDirection.LeftToRight, Token = "Info" });
+            else
+            {
+                // A failed submission is reported and the window stays open with the complaint.
+                Growl.Error(new GrowlInfo { Message = "提交失败", ShowDateTime = true, ShowCloseButton = true, WaitTime = 2, FlowDirection = FlowDirection.LeftToRight, Token = "Info" });
+                return;
+            }
 
-            // The two-second pause runs whether or not the submission succeeded, which gives the
-            // success notice time to show before the window closes.
+            // The two-second pause gives the success notice time to show before the window
+            // closes.
             await Task.Delay(2000);
 
             CloseAction?.Invoke();
