@@ -82,8 +82,8 @@ namespace TorlaVex.AudioClips.Controls
 
         /// <summary>
         /// Detaches this control's handlers from the previous helper before attaching them to the
-        /// new one, so a replaced helper no longer triggers redraws here; the final redraw does
-        /// nothing until the new helper reports IsLoad.
+        /// new one, so a replaced helper no longer triggers redraws here; the final redraw reloads
+        /// the new helper's waveform, and does nothing until the new helper reports IsLoad.
         /// </summary>
         static void OnAudioHelperChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -102,7 +102,7 @@ namespace TorlaVex.AudioClips.Controls
                 newval.Unloaded += control.AudioHelper_Unloaded;
                 newval.NewEdit += control.AudioHelper_NewEdit;
             }
-            control.DrawWaveform();
+            control.DrawWaveform(true, false);
         }
 
         /// <summary>
@@ -462,22 +462,22 @@ namespace TorlaVex.AudioClips.Controls
         int OnSelectedRangeLine(Point mousePoint)
         {
             //总时长
-            var totalTime = AudioHelper.TotalTime;
+            var totalTime = AudioHelper?.TotalTime ?? TimeSpan.Zero;
             //判断鼠标是否按在选区遮罩左右边框上
             if (_selectRuleWriteableBitmap != null && totalTime > TimeSpan.Zero && _currentWaveformWidth > 0)
             {
                 // Adding the scroll offset turns the viewport X into full-width coordinates.
-                // Example: offset 60, mouse X 150 gives 210; with total 100 s, WaveformWidth 2000
+                // Example: offset 60, mouse X 150 gives 210; with total 100 s, full width 2000
                 // and begin at 10 s the begin line is at 200, and 10 units apart is outside the
-                // 5-unit tolerance.
+                // 5-unit tolerance. The full width is the scroll extent the lines are drawn on.
                 double mouseX = mousePoint.X + scrollViewer.HorizontalOffset;
-                double startTimeX = SelectedBeginTime.TotalSeconds / totalTime.TotalSeconds * WaveformWidth;
+                double startTimeX = SelectedBeginTime.TotalSeconds / totalTime.TotalSeconds * _currentWaveformWidth;
                 // Begin is tested before end, so when both edges lie within 5 units of the mouse
                 // the begin line wins.
                 if (Math.Abs(mouseX - startTimeX) <= 5) return 1;
-                double endTimeX = SelectedEndTime.TotalSeconds / totalTime.TotalSeconds * WaveformWidth;
+                double endTimeX = SelectedEndTime.TotalSeconds / totalTime.TotalSeconds * _currentWaveformWidth;
                 if (Math.Abs(mouseX - endTimeX) <= 5) return 2;
-                double currentTimeX = CurrentTime.TotalSeconds / totalTime.TotalSeconds * WaveformWidth;
+                double currentTimeX = CurrentTime.TotalSeconds / totalTime.TotalSeconds * _currentWaveformWidth;
                 // The current-time line gets a wider 10-unit tolerance and is matched only when
                 // neither edge was.
                 if (Math.Abs(mouseX - currentTimeX) <= 10) return 3;

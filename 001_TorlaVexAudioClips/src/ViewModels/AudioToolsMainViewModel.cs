@@ -234,6 +234,8 @@ namespace TorlaVex.AudioClips.ViewModels
                 case AudioToolType.RemoveVocals:
                     CurrentControl = new RemoveVocalsControl();
                     break;
+                // Removing the background sound keeps the voice, which the voice extraction does.
+                case AudioToolType.AddBackgroundMusic:
                 case AudioToolType.ExtractingHumanVoices:
                     CurrentControl = new ExtractingHumanVoicesControl();
                     break;
@@ -490,6 +492,8 @@ namespace TorlaVex.AudioClips.ViewModels
                 case AudioToolType.RemoveVocals:
                     CurrentControl = new RemoveVocalsControl();
                     break;
+                // Removing the background sound keeps the voice, which the voice extraction does.
+                case AudioToolType.AddBackgroundMusic:
                 case AudioToolType.ExtractingHumanVoices:
                     CurrentControl = new ExtractingHumanVoicesControl();
                     break;

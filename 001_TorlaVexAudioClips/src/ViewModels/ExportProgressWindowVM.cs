@@ -222,7 +222,7 @@ namespace TorlaVex.AudioClips.ViewModels
         /// </summary>
         private static void OpenDirectoryAndSelectFile(string directoryPath, string filePath)
         {
-            Process p = new Process();
+            using Process p = new Process();
             p.StartInfo.FileName = "explorer.exe";
             p.StartInfo.Arguments = "/select, \"" + filePath + "\"";
             p.StartInfo.WorkingDirectory = directoryPath;

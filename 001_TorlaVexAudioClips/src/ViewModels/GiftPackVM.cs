@@ -114,7 +114,7 @@ namespace TorlaVex.AudioClips.ViewModels
                 // Permanent validity with the prices for this id.
                 case "0514":
                     GiftPackAppList.Add(new GiftPackModel() { AppIcon = GetBitImageSource("pack://application:,,,/TorlaVex.AudioClips;component/Resources/Icon/mindmaker.ico"), AppName = "思创脑图", AppDesc = "制作思维导图", AppValidityDate = "永久", AppOriginalPrice = "139", AppUrl = "https://mindmaker.apps.example/mindMaker/index.html" });
-                    GiftPackAppList.Add(new GiftPackModel() { AppIcon = GetBitImageSource("pack://application:,,,/TorlaVex.AudioClips;component/Resources/Icon/Screen.ico"), AppName = "录屏君", AppDesc = "录制清晰视频", AppValidityDate = "永久V", AppOriginalPrice = "146", AppUrl = "https://software.apps.example/ScreenRecorder_v4/index.html" });
+                    GiftPackAppList.Add(new GiftPackModel() { AppIcon = GetBitImageSource("pack://application:,,,/TorlaVex.AudioClips;component/Resources/Icon/Screen.ico"), AppName = "录屏君", AppDesc = "录制清晰视频", AppValidityDate = "永久", AppOriginalPrice = "146", AppUrl = "https://software.apps.example/ScreenRecorder_v4/index.html" });
                     GiftPackAppList.Add(new GiftPackModel() { AppIcon = GetBitImageSource("pack://application:,,,/TorlaVex.AudioClips;component/Resources/Icon/pdfConvert.ico"), AppName = "PDF转换器", AppDesc = "支持pdf转word", AppValidityDate = "永久", AppOriginalPrice = "118", AppUrl = "https://software.apps.example/PDFConverter_v5/index.html" });
                     GiftPackAppList.Add(new GiftPackModel() { AppIcon = GetBitImageSource("pack://application:,,,/TorlaVex.AudioClips;component/Resources/Icon/fullformatconverter.ico"), AppName = "全能格式转换器", AppDesc = "支持各种格式的转换", AppValidityDate = "永久", AppOriginalPrice = "139", AppUrl = "https://software.apps.example/AllConverter_v1/index.html" });
                     GiftPackAppList.Add(new GiftPackModel() { AppIcon = GetBitImageSource("pack://application:,,,/TorlaVex.AudioClips;component/Resources/Icon/AudioClips.ico"), AppName = "音频剪辑(本产品)", AppDesc = "支持音视频剪辑", AppValidityDate = "永久", AppOriginalPrice = "118", AppUrl = "" });
@@ -129,11 +129,12 @@ namespace TorlaVex.AudioClips.ViewModels
 
         /// <summary>
         /// Opens the current slide's link through the shell, so the system's default handler for
-        /// the link starts. It relies on CurrentModel being set, which happens from the first timer
-        /// tick onward.
+        /// the link starts. CurrentModel is set from the first timer tick onward; before it, there is
+        /// no link to open.
         /// </summary>
         private void OpenAppUrl()
         {
+            if (CurrentModel == null) return;
             Process.Start(new ProcessStartInfo(CurrentModel.AppUrl));
         }
         public ICommand OpenAppUrlCommand => EnsureCommand(OpenAppUrl);

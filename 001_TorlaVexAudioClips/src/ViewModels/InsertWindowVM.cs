@@ -99,15 +99,15 @@ namespace TorlaVex.AudioClips.ViewModels
 
         public int SilenceTimeMinutes
         {
-            get { return SilenceTime.Minutes; }
+            get { return (int)SilenceTime.TotalMinutes; }
             set
             {
-                // Only the minutes component is replaced; days, hours, seconds and milliseconds
-                // are carried over from the current value.
+                // The field holds the whole minutes, hours included, up to MaxTime's 99; seconds
+                // and milliseconds are carried over from the current value.
                 int v = value;
                 if (v < 0) v = 0;
-                else if (v > MaxTime.Minutes) v = MaxTime.Minutes;
-                TimeSpan timeSpan = new TimeSpan(SilenceTime.Days, SilenceTime.Hours, v, SilenceTime.Seconds, SilenceTime.Milliseconds);
+                else if (v > MaxTime.TotalMinutes) v = (int)MaxTime.TotalMinutes;
+                TimeSpan timeSpan = new TimeSpan(0, 0, v, SilenceTime.Seconds, SilenceTime.Milliseconds);
                 if (timeSpan != SilenceTime)
                 {
                     SilenceTime = timeSpan;

@@ -126,7 +126,7 @@ namespace TorlaVex.AudioClips.ViewModels
                 exportType.SampleRateItemCollection.Add(new SampleRateItem("96000HZ", 96000));
                 exportType.SampleRateItemCollection.Add(new SampleRateItem("176400HZ", 176400));
                 exportType.SampleRateItemCollection.Add(new SampleRateItem("192000HZ", 192000));
-                exportType.SampleRateItemCollection.Add(new SampleRateItem("325800HZ", 325800));
+                exportType.SampleRateItemCollection.Add(new SampleRateItem("352800HZ", 352800));
                 exportType.SampleRateItemCollection.Add(new SampleRateItem("384000HZ", 384000));
                 // The preselected WAV sample rate is the value-0 entry, so no rate is set unless
                 // the user picks one.
@@ -234,7 +234,7 @@ namespace TorlaVex.AudioClips.ViewModels
                 exportType.SampleRateItemCollection.Add(new SampleRateItem("96000HZ", 96000));
                 exportType.SampleRateItemCollection.Add(new SampleRateItem("176400HZ", 176400));
                 exportType.SampleRateItemCollection.Add(new SampleRateItem("192000HZ", 192000));
-                exportType.SampleRateItemCollection.Add(new SampleRateItem("325800HZ", 325800));
+                exportType.SampleRateItemCollection.Add(new SampleRateItem("352800HZ", 352800));
                 exportType.SampleRateItemCollection.Add(new SampleRateItem("384000HZ", 384000));
                 exportType.SelectedSampleRateItem = exportType.SampleRateItemCollection.FirstOrDefault();
 

@@ -149,21 +149,34 @@ namespace TorlaVex.AudioClips.ViewModels
         /// <summary>
         /// Runs only for IsQihuIntermodal and the two SEM platforms, replacing the constructor-time
         /// DeviceId with the id from the fetched device user info; on other channels the cached
-        /// value stays.
+        /// value stays, as it does when the fetch fails.
         /// </summary>
         public async void Loade()
         {
-            if (IsQihuIntermodal || AppManager.Current.AppInfo.Platform == PublishPlatform.XsySEM || AppManager.Current.AppInfo.Platform == PublishPlatform.PPTSEM)
+            try
             {
-                User users = await TorlavexDeviceAccountEx.GetTorlavexDeviceUserInfoAsync(AppManager.Current.Account);
-                DeviceId = users.Id;
+                if (IsQihuIntermodal || AppManager.Current.AppInfo.Platform == PublishPlatform.XsySEM || AppManager.Current.AppInfo.Platform == PublishPlatform.PPTSEM)
+                {
+                    User users = await TorlavexDeviceAccountEx.GetTorlavexDeviceUserInfoAsync(AppManager.Current.Account);
+                    DeviceId = users.Id;
+                }
+            }
+            catch (Exception)
+            {
             }
         }
 
         private async void Refresh()
         {
-            // Reloads the account's user data; this method raises no property changes itself.
+            // Reloads the account's user data, then raises the computed flags and the avatar so the
+            // panel shows the new state.
             await Torlavex.AppBase.AppManager.Current.Account.UpdateUserAsync();
+            RaisePropertyChanged("IsLogin");
+            RaisePropertyChanged("IsVip");
+
+            RaisePropertyChanged("IsEvritraDevice");
+            RaisePropertyChanged("IsTorlavexDevice");
+            RaisePropertyChanged("HeadImg");
         }
 
         private async void Libera()

@@ -203,6 +203,14 @@ namespace TorlaVex.AudioClips.Tests.App.Editor
         }
 
         [Fact]
+        public void InsertDialog_SilenceMinutesGoUpToNinetyNine()
+        {
+            var dialog = new InsertWindowVM { SilenceTimeMinutes = 70 };
+            Assert.Equal(TimeSpan.FromMinutes(70), dialog.SilenceTime);
+            Assert.Equal(70, dialog.SilenceTimeMinutes);
+        }
+
+        [Fact]
         public void ReplaceWithAudio_AndSpeedChange_ActOnTheSelectedRange()
         {
             var quarter = WriteWav("quarter.wav", 0.25);

@@ -183,7 +183,7 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
             //音频文件过滤器字符串
             var fileFilter = audioHelper.FileFilterStr;
             // The filter comes from a freshly created audio helper.
-            var openFileDialog = new System.Windows.Forms.OpenFileDialog { Filter = fileFilter };//构造打开文件对话框
+            using var openFileDialog = new System.Windows.Forms.OpenFileDialog { Filter = fileFilter };//构造打开文件对话框
             // Cancelling the dialog leaves FilePath unchanged.
             if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {

@@ -146,13 +146,15 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
                     //判断处理队列中的任务个数是否达到最大队列数  
                     var convertingCount = ConvertingQueue.Count;
                     //当正在处理的任务个数达到MaxConcurrentTaskCount 进入WaitHandle.WaitOne阻塞
-                    if (convertingCount >= MaxConcurrentTaskCount)
+                    while (convertingCount >= MaxConcurrentTaskCount)
                     {
                         // Example: with three tasks converting and a fourth queued, the loop parks
                         // here. When one finishes, Execute removes it from ConvertingQueue and
                         // calls Set. The loop wakes with two converting and goes on to dequeue the
-                        // fourth.
+                        // fourth; a Set from starting or deleting a task finds three still
+                        // converting and waits again.
                         WaitHandle.WaitOne();
+                        convertingCount = ConvertingQueue.Count;
                     }
 
                     // Declared outside the lock so the outcome of the check is still usable after
@@ -407,9 +409,9 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
         /// </summary>
         public virtual bool VerifyLegality(AudioProcessTaskModel model = null)
         {
-            // The default accepts every model. The single-task Execute does nothing with a model
-            // this rejects, and the merge Execute calls it with a null model and stops if it is
-            // rejected.
+            // The default accepts every model. The single-task Execute marks a model this rejects
+            // as failed without converting it, and the merge Execute calls it with a null model
+            // and stops if it is rejected.
             return true;
         }
         /// <summary>
@@ -519,7 +521,7 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
             vmWav.SampleRateItemCollection.Add(new SampleRateItem("96000HZ", 96000));
             vmWav.SampleRateItemCollection.Add(new SampleRateItem("176400HZ", 176400));
             vmWav.SampleRateItemCollection.Add(new SampleRateItem("192000HZ", 192000));
-            vmWav.SampleRateItemCollection.Add(new SampleRateItem("325800HZ", 325800));
+            vmWav.SampleRateItemCollection.Add(new SampleRateItem("352800HZ", 352800));
             vmWav.SampleRateItemCollection.Add(new SampleRateItem("384000HZ", 384000));
             vmWav.SelectedSampleRateItem = vmWav.SampleRateItemCollection.FirstOrDefault();
             vmWav.ChannelItemCollection.Add(new ChannelItem(GetXamlResources.GetXamlString("Key169"), 0));
@@ -602,7 +604,7 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
             vmFlac.SampleRateItemCollection.Add(new SampleRateItem("96000HZ", 96000));
             vmFlac.SampleRateItemCollection.Add(new SampleRateItem("176400HZ", 176400));
             vmFlac.SampleRateItemCollection.Add(new SampleRateItem("192000HZ", 192000));
-            vmFlac.SampleRateItemCollection.Add(new SampleRateItem("325800HZ", 325800));
+            vmFlac.SampleRateItemCollection.Add(new SampleRateItem("352800HZ", 352800));
             vmFlac.SampleRateItemCollection.Add(new SampleRateItem("384000HZ", 384000));
             vmFlac.SelectedSampleRateItem = vmFlac.SampleRateItemCollection.FirstOrDefault();
             vmFlac.ChannelItemCollection.Add(new ChannelItem(GetXamlResources.GetXamlString("Key169"), 0));
@@ -840,7 +842,7 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
         /// <param name="model"></param>
         internal async void Execute(AudioProcessTaskModel model)
         {
-            // Everything below runs only for a model that VerifyLegality accepts.
+            // The conversion runs only for a model that VerifyLegality accepts.
             if (VerifyLegality(model))
             {
                 AppReport.Report(CurrentAudioToolModel.ToolName, "开始转换", "");
@@ -876,6 +878,16 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
                 WaitHandle.Set();
                 // Done is called directly, not through the dispatcher that was used for Start.
                 model._pvc.Done();
+            }
+            else
+            {
+                // A rejected task ends as failed and frees its slot, as a finished one does.
+                model.DisplayStatus = TaskState.ExecuteFailed;
+                lock (LockObj)
+                {
+                    ConvertingQueue.Remove(model);
+                }
+                WaitHandle.Set();
             }
         }
 

@@ -50,19 +50,19 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
                 return false;
             }
 
-            // This writes the shared property, so a file shorter than the end time lowers the end
-            // used for files processed after it. For example, an end of 2:00 becomes 1:30 for a
-            // 90-second file and stays 1:30 for the next one.
-            if (model.Duration < SelectedEndTime)
+            // A file shorter than the end time is cut at its own end; the chosen end stays for the
+            // files after it. For example, an end of 2:00 becomes 1:30 for a 90-second file only.
+            var endTime = SelectedEndTime;
+            if (model.Duration < endTime)
             {
-                SelectedEndTime = model.Duration;
+                endTime = model.Duration;
             }
 
             return await Task.Run(() =>
             {
                 var settings = GetSettings();
                 AudioHelper.Load(model.SourceFilePath);
-                AudioHelper.Keep(SelectedBeginTime, SelectedEndTime);
+                AudioHelper.Keep(SelectedBeginTime, endTime);
                 var exportName = Path.GetFileNameWithoutExtension(model.FileName);
                 string path = FileNameCheckHelper.GetNewPathForDupes(Path.Combine(model.OutPutPath, exportName + "." + SelectedExportTypeItem.Desc.ToLower()));
                 AudioHelper.Save(path, settings);
