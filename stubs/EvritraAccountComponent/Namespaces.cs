@@ -1,4 +1,4 @@
-// Stand-in for the maker's EvritraAccountComponent library: 001 imports it but uses no type from it;
+// Stand-in for the maker's EvritraAccountComponent library: the program imports it but uses no type from it;
 // an internal marker class makes that `using` line compile.
 namespace EvritraAccountComponent
 {

@@ -1,5 +1,5 @@
 // Stands in for HandyControl.Controls.Dialog (HandyControl, not served by any registry): the dialog host
-// control that 001's main view model keeps a field of; a plain WPF ContentControl.
+// control that the program's main view model keeps a field of; a plain WPF ContentControl.
 using System.Windows.Controls;
 
 namespace HandyControl.Controls

@@ -1,4 +1,4 @@
-// Stand-in for the maker's LSCore library: 001 imports it but uses no type from it; an internal
+// Stand-in for the maker's LSCore library: the program imports it but uses no type from it; an internal
 // marker class makes that `using` line compile.
 namespace LSCore
 {

@@ -1,4 +1,4 @@
-// Stand-in for namespaces of the maker's TorlaVex.AppCommon library that 001 and TorlaVexAppCommonEx import but use no type
+// Stand-in for namespaces of the maker's TorlaVex.AppCommon library that the program and TorlaVexAppCommonEx import but use no type
 // from (Services, Enums, Helpers, Helpers.Http, Configs, DB, U); an internal marker class in each makes those
 // `using` lines compile.
 namespace TorlaVex.AppCommon.Services { internal static class NamespaceMarker { } }

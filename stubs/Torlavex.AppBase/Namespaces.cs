@@ -1,4 +1,4 @@
-// Stand-in for namespaces of the maker's app framework (Torlavex.AppBase.*, Torlavex.Models.*) that 001 and TorlaVexAppCommonEx
+// Stand-in for namespaces of the maker's app framework (Torlavex.AppBase.*, Torlavex.Models.*) that the program and TorlaVexAppCommonEx
 // import; an internal marker class in each makes those `using` lines compile until their types land.
 namespace Torlavex.AppBase.Account { internal static class NamespaceMarker { } }
 namespace Torlavex.AppBase.Pay.Models { internal static class NamespaceMarker { } }

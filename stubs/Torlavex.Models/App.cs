@@ -1,5 +1,5 @@
 // Stand-in for the maker's Torlavex.Models.App (shared app, account and payment models): the enums and
-// plain data classes that the app framework stand-ins (AppManager, Account, Payment) hand to 001 and TorlaVexAppCommonEx.
+// plain data classes that the app framework stand-ins (AppManager, Account, Payment) hand to the program and TorlaVexAppCommonEx.
 namespace Torlavex.Models.App
 {
     /// <summary>The channel a build is published to.</summary>

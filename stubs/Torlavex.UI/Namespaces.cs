@@ -1,4 +1,4 @@
-// Stand-in for Torlavex.UI, Torlavex.UI.Utils, .Primitives and .HyperlinkButtons (the maker's UI library): 001 imports them
+// Stand-in for Torlavex.UI, Torlavex.UI.Utils, .Primitives and .HyperlinkButtons (the maker's UI library): the program imports them
 // but uses no type from them; an internal marker class in each makes those `using` lines compile.
 namespace Torlavex.UI
 {

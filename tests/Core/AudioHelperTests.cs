@@ -1,4 +1,4 @@
-// Editor jobs of 003 through Factory.Instance.CreateAudioHelper() on a short WAV written here.
+// Editor jobs of the engine (TorlaVexAudioClipsCore) through Factory.Instance.CreateAudioHelper() on a short WAV written here.
 using System;
 using System.Globalization;
 using System.IO;

@@ -1,4 +1,4 @@
-// 001 imports these namespaces; the types it uses from them are declared where they belong.
+// The program imports these namespaces; the types it uses from them are declared where they belong.
 namespace TorlaVex.AudioClips.Tools.Converts
 {
     internal static class NamespaceMarker { }
