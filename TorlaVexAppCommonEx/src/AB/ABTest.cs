@@ -68,7 +68,7 @@ namespace TorlaVex.AppCommonEx.AB
                         {
                             // The role is discarded; the call is made so each open test gets its
                             // role file written up front.
-                            string name = GetRole(abItem.Name);
+                            GetRole(abItem.Name);
                         }
                     }
 

@@ -25,8 +25,7 @@ namespace TorlaVex.AppCommonEx.Ex
     {
         private const string ComplaintsUrl = "https://feedback.example/Statistics_branch/api/saveUserComplaints";
         /// <summary>
-        /// Every delimiter line and the Content-Type header must carry this exact value, including
-        /// the literal copies written further down.
+        /// Every delimiter line and the Content-Type header must carry this exact value.
         /// </summary>
         private const string Boundary = "WebKitFormBoundaryVFAV6iACjwkGHYYK";
         /// <summary>
@@ -64,7 +63,7 @@ namespace TorlaVex.AppCommonEx.Ex
                                 continue;
                             }
 
-                            writer.Write(Encoding.UTF8.GetBytes("--" + "WebKitFormBoundaryVFAV6iACjwkGHYYK" + "\r\n"));
+                            writer.Write(Encoding.UTF8.GetBytes("--" + Boundary + "\r\n"));
                             var fileName = Path.GetFileName(imagePath);
                             // Image parts carry no Content-Type of their own, and each file is
                             // read whole into memory before being appended.
@@ -75,7 +74,7 @@ namespace TorlaVex.AppCommonEx.Ex
                         }
                     }
 
-                    writer.Write(Encoding.UTF8.GetBytes("--" + "WebKitFormBoundaryVFAV6iACjwkGHYYK" + "--\r\n"));
+                    writer.Write(Encoding.UTF8.GetBytes("--" + Boundary + "--\r\n"));
 
                     // Flushing before ToArray ensures every byte the writer buffered is in the
                     // stream that gets uploaded.
@@ -84,7 +83,7 @@ namespace TorlaVex.AppCommonEx.Ex
                     using (WebClient client = new WebClient())
                     {
                         // 设置HTTP协议的HEAD段
-                        client.Headers[HttpRequestHeader.ContentType] = "multipart/form-data;boundary=" + "WebKitFormBoundaryVFAV6iACjwkGHYYK";
+                        client.Headers[HttpRequestHeader.ContentType] = "multipart/form-data;boundary=" + Boundary;
                         client.Headers[HttpRequestHeader.KeepAlive] = "true";
                         
                         //放行图片
@@ -94,8 +93,7 @@ namespace TorlaVex.AppCommonEx.Ex
                         var jObj = JObject.Parse(result);
                         // A numeric 200 also converts to the string "200"; a missing code field
                         // casts to null and gives false.
-                        bool success = (string)jObj["code"] == "200";
-                        return success;
+                        return (string)jObj["code"] == "200";
                     }
                 }
             }

@@ -103,9 +103,7 @@ namespace TorlaVex.AppCommonEx.Manager
             // The filter is deferred, so the platform is read only when the result is enumerated,
             // and items without Platforms are dropped. Example: an item with platforms ["a","b"]
             // is kept when the current platform is "b".
-            IEnumerable<GoodInfoItem> realItems = items.Where(x => x.Platforms != null && x.Platforms.Contains(Torlavex.AppBase.AppManager.Current.AppInfo.Platform.ToString()));
-
-            return realItems;
+            return items.Where(x => x.Platforms != null && x.Platforms.Contains(Torlavex.AppBase.AppManager.Current.AppInfo.Platform.ToString()));
         }
 
         /// <summary>

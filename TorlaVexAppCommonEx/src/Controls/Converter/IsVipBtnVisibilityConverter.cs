@@ -29,10 +29,7 @@ namespace TorlaVex.AppCommonEx.Controls.Converter
 
             var ResImg = new Uri($"pack://application:,,,/{assembly.GetName().Name};component/{key}");
 
-            var ex = new BitmapImage(ResImg);
-            var s = (System.Windows.Media.ImageSource)ex;
-
-            return s;
+            return new BitmapImage(ResImg);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
