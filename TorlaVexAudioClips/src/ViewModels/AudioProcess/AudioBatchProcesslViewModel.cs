@@ -45,10 +45,7 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
     public abstract class AudioBatchProcesslViewModel : AudioProcessViewModelBase
     {
         /// <summary>
-        /// Holds 8000, the default AMR sample rate. The same constant also supplies the number 8000
-        /// to every 8000HZ sample-rate entry and to several quality entries, such as the MP3 and
-        /// M4A 8kbps items and FLAC quality 1. In those quality entries GetSettings reads it as a
-        /// bit rate.
+        /// Holds 8000, the default AMR sample rate.
         /// </summary>
         private const int AmrDefaultSampleRate = 8000;
         /// <summary>
@@ -462,7 +459,7 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
             var vmMp3 = new ExportTypeItem("MP3", ".mp3");
             vmMp3.SampleRateItemCollection.Add(
                 new SampleRateItem(GetXamlResources.GetXamlString("Key169"), 0));
-            vmMp3.SampleRateItemCollection.Add(new SampleRateItem("8000HZ", AmrDefaultSampleRate));
+            vmMp3.SampleRateItemCollection.Add(new SampleRateItem("8000HZ", 8000));
             vmMp3.SampleRateItemCollection.Add(new SampleRateItem("11025HZ", 11025));
             vmMp3.SampleRateItemCollection.Add(new SampleRateItem("12000HZ", 12000));
             vmMp3.SampleRateItemCollection.Add(new SampleRateItem("16000HZ", 16000));
@@ -481,7 +478,7 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
             vmMp3.ChannelItemCollection.Add(new ChannelItem(GetXamlResources.GetXamlString("Key171"), 2));
             vmMp3.SelectedChannelItem = vmMp3.ChannelItemCollection.FirstOrDefault();
 
-            vmMp3.QualityItemCollection.Add(new QualityItem("8kbps", AmrDefaultSampleRate));
+            vmMp3.QualityItemCollection.Add(new QualityItem("8kbps", 8000));
             vmMp3.QualityItemCollection.Add(new QualityItem("16kbps", 16000));
             vmMp3.QualityItemCollection.Add(new QualityItem("24kbps", 24000));
             vmMp3.QualityItemCollection.Add(new QualityItem("32kbps", 32000));
@@ -511,7 +508,7 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
 
             vmWav.SampleRateItemCollection.Add(
                 new SampleRateItem(GetXamlResources.GetXamlString("Key169"), 0));
-            vmWav.SampleRateItemCollection.Add(new SampleRateItem("8000HZ", AmrDefaultSampleRate));
+            vmWav.SampleRateItemCollection.Add(new SampleRateItem("8000HZ", 8000));
             vmWav.SampleRateItemCollection.Add(new SampleRateItem("11025HZ", 11025));
             vmWav.SampleRateItemCollection.Add(new SampleRateItem("16000HZ", 16000));
             vmWav.SampleRateItemCollection.Add(new SampleRateItem("22050HZ", 22050));
@@ -543,7 +540,7 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
             var vmWma = new ExportTypeItem("WMA", ".wma");
             vmWma.SampleRateItemCollection.Add(
                 new SampleRateItem(GetXamlResources.GetXamlString("Key169"), 0));
-            vmWma.SampleRateItemCollection.Add(new SampleRateItem("8000HZ", AmrDefaultSampleRate));
+            vmWma.SampleRateItemCollection.Add(new SampleRateItem("8000HZ", 8000));
             vmWma.SampleRateItemCollection.Add(new SampleRateItem("11025HZ", 11025));
             vmWma.SampleRateItemCollection.Add(new SampleRateItem("16000HZ", 16000));
             vmWma.SampleRateItemCollection.Add(new SampleRateItem("22050HZ", 22050));
@@ -594,7 +591,7 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
             var vmFlac = new ExportTypeItem("FLAC", ".flac");
             vmFlac.SampleRateItemCollection.Add(
                 new SampleRateItem(GetXamlResources.GetXamlString("Key169"), 0));
-            vmFlac.SampleRateItemCollection.Add(new SampleRateItem("8000HZ", AmrDefaultSampleRate));
+            vmFlac.SampleRateItemCollection.Add(new SampleRateItem("8000HZ", 8000));
             vmFlac.SampleRateItemCollection.Add(new SampleRateItem("11025HZ", 11025));
             vmFlac.SampleRateItemCollection.Add(new SampleRateItem("16000HZ", 16000));
             vmFlac.SampleRateItemCollection.Add(new SampleRateItem("22050HZ", 22050));
@@ -617,9 +614,8 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
             vmFlac.ChannelItemCollection.Add(new ChannelItem(GetXamlResources.GetXamlString("Key176"), 7));
             vmFlac.ChannelItemCollection.Add(new ChannelItem(GetXamlResources.GetXamlString("Key177"), 8));
             vmFlac.SelectedChannelItem = vmFlac.ChannelItemCollection.FirstOrDefault();
-            // Quality 1 takes 8000 from AmrDefaultSampleRate; the other four entries use literal
-            // values, and quality 5 (320000) is the default.
-            vmFlac.QualityItemCollection.Add(new QualityItem("1", AmrDefaultSampleRate));
+            // Quality 5 (320000) is the default.
+            vmFlac.QualityItemCollection.Add(new QualityItem("1", 8000));
             vmFlac.QualityItemCollection.Add(new QualityItem("2", 120000));
             vmFlac.QualityItemCollection.Add(new QualityItem("3", 160000));
             vmFlac.QualityItemCollection.Add(new QualityItem("4", 240000));
@@ -663,7 +659,7 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
                 new SampleRateItem(GetXamlResources.GetXamlString("Key169"), 0));
             // M4A is the only format here that offers 7350.
             vmM4.SampleRateItemCollection.Add(new SampleRateItem("7350HZ", 7350));
-            vmM4.SampleRateItemCollection.Add(new SampleRateItem("8000HZ", AmrDefaultSampleRate));
+            vmM4.SampleRateItemCollection.Add(new SampleRateItem("8000HZ", 8000));
             vmM4.SampleRateItemCollection.Add(new SampleRateItem("11025HZ", 11025));
             vmM4.SampleRateItemCollection.Add(new SampleRateItem("12000HZ", 12000));
             vmM4.SampleRateItemCollection.Add(new SampleRateItem("16000HZ", 16000));
@@ -680,7 +676,7 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
             vmM4.ChannelItemCollection.Add(new ChannelItem(GetXamlResources.GetXamlString("Key170"), 1));
             vmM4.ChannelItemCollection.Add(new ChannelItem(GetXamlResources.GetXamlString("Key171"), 2));
             vmM4.SelectedChannelItem = vmM4.ChannelItemCollection.FirstOrDefault();
-            vmM4.QualityItemCollection.Add(new QualityItem("8kbps", AmrDefaultSampleRate));
+            vmM4.QualityItemCollection.Add(new QualityItem("8kbps", 8000));
             vmM4.QualityItemCollection.Add(new QualityItem("16kbps", 16000));
             vmM4.QualityItemCollection.Add(new QualityItem("24kbps", 24000));
             vmM4.QualityItemCollection.Add(new QualityItem("32kbps", 32000));
@@ -760,7 +756,7 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
             var vmAac = new ExportTypeItem("AAC", ".aac");
             vmAac.SampleRateItemCollection.Add(
                 new SampleRateItem(GetXamlResources.GetXamlString("Key169"), 0));
-            vmAac.SampleRateItemCollection.Add(new SampleRateItem("8000HZ", AmrDefaultSampleRate));
+            vmAac.SampleRateItemCollection.Add(new SampleRateItem("8000HZ", 8000));
             vmAac.SampleRateItemCollection.Add(new SampleRateItem("11025HZ", 11025));
             vmAac.SampleRateItemCollection.Add(new SampleRateItem("12000HZ", 12000));
             vmAac.SampleRateItemCollection.Add(new SampleRateItem("16000HZ", 16000));

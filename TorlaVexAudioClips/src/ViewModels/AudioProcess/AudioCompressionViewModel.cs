@@ -34,12 +34,12 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
         /// <summary>
         /// 增加压缩等级
         /// </summary>
-        public ICommand IncreaseVolumeCommand => EnsureCommand(IncreaseVolume);
+        public ICommand IncreaseVolumeCommand => EnsureCommand(IncreaseCompressionLevel);
 
         /// <summary>
         /// 减少压缩等级
         /// </summary>
-        public ICommand DecreaseVolumeCommand => EnsureCommand(DecreaseVolume);
+        public ICommand DecreaseVolumeCommand => EnsureCommand(DecreaseCompressionLevel);
         /// <summary>
         /// 压缩等级
         /// </summary>
@@ -84,7 +84,6 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
 
         protected override async Task<bool> StartProcess(AudioProcessTaskModel model)
         {
-            var startSpan = new TimeSpan(0,0,0);
             return await Task.Run(() =>
             {
                 var saveSettings = GetSettings();
@@ -106,7 +105,7 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
         /// <summary>
         /// 增加压缩等级
         /// </summary>
-        private void IncreaseVolume()
+        private void IncreaseCompressionLevel()
         {
             // Stops at 5 through the setter.
             CompressionLevel += 1;
@@ -115,7 +114,7 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
         /// <summary>
         /// 减少压缩等级
         /// </summary>
-        private void DecreaseVolume()
+        private void DecreaseCompressionLevel()
         {
             // Stops at 1 through the setter.
             CompressionLevel -= 1;

@@ -51,8 +51,6 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
 
         protected override async Task<bool> StartProcess(ObservableCollection<AudioProcessTaskModel> models)
         {
-            var startSpan = TimeSpan.Zero;
-
             return await Task.Run(() =>
             {
                 var settings = GetSettings();

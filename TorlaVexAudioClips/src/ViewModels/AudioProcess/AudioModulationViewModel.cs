@@ -30,8 +30,8 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
         /// each time; a remembered item restored by reference therefore matches an entry in the
         /// rebuilt list.
         /// </summary>
-        private static PitchShiftItem[] s_r_upItems;
-        private static PitchShiftItem[] s_r_downItems;
+        private static PitchShiftItem[] s_upItems;
+        private static PitchShiftItem[] s_downItems;
 
         /// <summary>
         /// Static, so the remembered selection outlives this view model and is shared by all
@@ -137,8 +137,8 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
             var last = LastSelectedUpItem;
             PitchShiftItemCollection.Clear();
             SelectedPitchShiftItem = null;
-            if (s_r_upItems == null)
-                s_r_upItems = new PitchShiftItem[]
+            if (s_upItems == null)
+                s_upItems = new PitchShiftItem[]
                 {
                     new PitchShiftItem ("+1键（+半音）", 100),
                     new PitchShiftItem ("+2键", 200),
@@ -154,7 +154,7 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
                     new PitchShiftItem ("+12键（升八度）", 1200)
                 };
 
-            foreach (var item in s_r_upItems)
+            foreach (var item in s_upItems)
             {
                 PitchShiftItemCollection.Add(item);
             }
@@ -175,8 +175,8 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
             var last = LastSelectedDownItem;
             PitchShiftItemCollection.Clear();
             SelectedPitchShiftItem = null;
-            if (s_r_downItems == null)
-                s_r_downItems = new PitchShiftItem[]
+            if (s_downItems == null)
+                s_downItems = new PitchShiftItem[]
                 {
                     new PitchShiftItem ("-1键（-半音）", -100),
                     new PitchShiftItem ("-2键", -200),
@@ -192,7 +192,7 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
                     new PitchShiftItem ("-12键（降八度）", -1200)
                 };
 
-            foreach (var item in s_r_downItems)
+            foreach (var item in s_downItems)
             {
                 PitchShiftItemCollection.Add(item);
             }

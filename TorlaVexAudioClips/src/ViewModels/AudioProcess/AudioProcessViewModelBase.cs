@@ -189,7 +189,6 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
                 return;
             // Reported once per drop, not once per file.
             AppReport.Report(CurrentAudioToolModel.ToolName, "拖拽导入");
-            var ext = Path.GetExtension(files[0]);
             // Dropped files use the overload with tips on, so each file that fails to load shows
             // its own error box.
             AddFiles(files);
@@ -424,7 +423,7 @@ namespace TorlaVex.AudioClips.ViewModels.AudioProcess
                     else if (isTip)
                     {
                         AppReport.Report(CurrentAudioToolModel.ToolName, "无效音频");
-                        CUI.ShowErrorMessageBox(Path.GetFileName(item) + "为无效的音频文件！"); ;
+                        CUI.ShowErrorMessageBox(Path.GetFileName(item) + "为无效的音频文件！");
                         continue;
                     }
                 }
