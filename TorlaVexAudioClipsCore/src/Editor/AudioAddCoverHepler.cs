@@ -32,8 +32,7 @@ namespace TorlaVex.AudioClips.Core.Editor
             {
                 // The folder is checked on every read and created when missing, so callers can
                 // write into it directly.
-                string appDirectory = AppInfo.Current.UserDirectory;
-                var tempPath = Path.Combine(appDirectory, "CoverInfoTemp");
+                var tempPath = Path.Combine(AppInfo.Current.UserDirectory, "CoverInfoTemp");
                 if (!Directory.Exists(tempPath))
                 {
                     Directory.CreateDirectory(tempPath);

@@ -181,7 +181,7 @@ namespace TorlaVex.AudioClips.Core.Editor
                     ap.Dispose();
                 }
 
-                ClearRedoHistory();
+                ClearHistory();
             }
 
             OnNewEdit();
@@ -219,7 +219,7 @@ namespace TorlaVex.AudioClips.Core.Editor
         }
         #endregion
 
-        private void ClearRedoHistory()
+        private void ClearHistory()
         {
             _transStack.Clear();
         }
@@ -244,7 +244,7 @@ namespace TorlaVex.AudioClips.Core.Editor
                         (SourceProvider as IDisposable)?.Dispose();
                     }
 
-                    ClearRedoHistory();
+                    ClearHistory();
                 }
                 disposedValue = true;
             }

@@ -40,7 +40,7 @@ namespace TorlaVex.AudioClips.Core.Editor
             {
                 Arguments = $"\"{sourcePath}\" \"{target}\" {arg} {r_speed.ToString(CultureInfo.InvariantCulture)}",
                 WaitForExit = true
-            }); ;
+            });
             //读取并返回
             var reader = AudioTempFileHelper.ConvertAudio(target, WaveFormat);
             // The temporary files are removed once the reader exists; a failed delete is ignored.

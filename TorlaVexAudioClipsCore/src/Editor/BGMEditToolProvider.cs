@@ -117,7 +117,7 @@ namespace TorlaVex.AudioClips.Core.Editor
             {
                 Arguments = arg,
                 WaitForExit = true
-            }); ;
+            });
 
 
             Utils.GetFileHelper().TryDeleteFile(originalSourcePath);

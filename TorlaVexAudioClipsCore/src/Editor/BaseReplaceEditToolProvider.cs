@@ -141,19 +141,19 @@ namespace TorlaVex.AudioClips.Core.Editor
         /// </summary>
         public override BaseAudioEditToolProvider Clone()
         {
-            var pos = CreateNewInstance();
-            pos.SourceProvider = CloneSourceProvider();
-            pos._startFloatPos = _startFloatPos;
-            pos._endFloatPos = _endFloatPos;
-            pos._startPos = _startPos;
-            pos._endPos = _endPos;
-            pos.isClone = true;
+            var clone = CreateNewInstance();
+            clone.SourceProvider = CloneSourceProvider();
+            clone._startFloatPos = _startFloatPos;
+            clone._endFloatPos = _endFloatPos;
+            clone._startPos = _startPos;
+            clone._endPos = _endPos;
+            clone.isClone = true;
             if (_replaceReader != null)
             {
-                pos._replaceReader = new AudioFileReader(_replaceReader.FileName);
+                clone._replaceReader = new AudioFileReader(_replaceReader.FileName);
             }
-            CreateSampleProvider(out pos._beginSampleProvider, out pos._endSampleProvider);
-            return pos;
+            CreateSampleProvider(out clone._beginSampleProvider, out clone._endSampleProvider);
+            return clone;
         }
 
         #region 初始化

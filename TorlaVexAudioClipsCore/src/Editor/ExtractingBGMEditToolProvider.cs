@@ -46,8 +46,7 @@ namespace TorlaVex.AudioClips.Core.Editor
             // still removes the stem files.
             try
             {
-                var reader = AudioTempFileHelper.ConvertAudio(targetPath, WaveFormat);
-                return reader;
+                return AudioTempFileHelper.ConvertAudio(targetPath, WaveFormat);
             }
             catch
             {
@@ -78,8 +77,8 @@ namespace TorlaVex.AudioClips.Core.Editor
         protected virtual string[] GetFilePaths(string outputStr)
         {
             var state = 0;
-            var no = "";
-            var piano = "";
+            var firstPath = "";
+            var secondPath = "";
             foreach (var line in outputStr.Split(new string[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries))
             {
                 if (line.IndexOf("Output files:", StringComparison.OrdinalIgnoreCase) >= 0)
@@ -88,12 +87,12 @@ namespace TorlaVex.AudioClips.Core.Editor
                 }
                 else if (state == 1)
                 {
-                    no = line;
+                    firstPath = line;
                     state = 2;
                 }
                 else if (state == 2)
                 {
-                    piano = line;
+                    secondPath = line;
                     state = 3;
                 }
                 else if (state == 3)
@@ -106,7 +105,7 @@ namespace TorlaVex.AudioClips.Core.Editor
             {
                 throw new Exception("提取失败");
             }
-            return new[] { no, piano };
+            return new[] { firstPath, secondPath };
         }
     }
 }

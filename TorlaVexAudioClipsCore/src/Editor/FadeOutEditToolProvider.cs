@@ -41,13 +41,12 @@ namespace TorlaVex.AudioClips.Core.Editor
         /// </summary>
         public override BaseAudioEditToolProvider Clone()
         {
-            FadeOutEditToolProvider clone = new FadeOutEditToolProvider(BeginTime, EndTime)
+            return new FadeOutEditToolProvider(BeginTime, EndTime)
             {
                 SourceProvider = CloneSourceProvider(),
                 _startFloatPos = _startFloatPos,
                 _endFloatPos = _endFloatPos,
             };
-            return clone;
         }
 
         public override int Read(float[] buffer, int offset, int count)

@@ -32,8 +32,7 @@ namespace TorlaVex.AudioClips.Core.Editor
         /// <returns>编辑工具提供组件实例</returns>
         protected override BaseReplaceEditToolProvider CreateNewInstance()
         {
-            var provider = new InsertEditToolProvider(BeginTime, EndTime, r_insertFile);
-            return provider;
+            return new InsertEditToolProvider(BeginTime, EndTime, r_insertFile);
         }
         /// <summary>
         /// 加载用于替换的音频

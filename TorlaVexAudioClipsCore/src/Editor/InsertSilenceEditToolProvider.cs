@@ -36,8 +36,7 @@ namespace TorlaVex.AudioClips.Core.Editor
         /// <returns>编辑工具提供组件实例</returns>
         protected override BaseReplaceEditToolProvider CreateNewInstance()
         {
-            var provider = new InsertSilenceEditToolProvider(BeginTime, EndTime, r_duration);
-            return provider;
+            return new InsertSilenceEditToolProvider(BeginTime, EndTime, r_duration);
         }
         /// <summary>
         /// 加载用于替换的音频

@@ -39,8 +39,7 @@ namespace TorlaVex.AudioClips.Core.Editor
         /// <returns>编辑工具提供组件</returns>
         protected override BaseReplaceEditToolProvider CreateNewInstance()
         {
-            var provider = new NoiseEditToolProvider(BeginTime, EndTime, r_level);
-            return provider;
+            return new NoiseEditToolProvider(BeginTime, EndTime, r_level);
         }
         /// <summary>
         /// 加载用于替换的音频
@@ -55,7 +54,7 @@ namespace TorlaVex.AudioClips.Core.Editor
             var noiseFile = Path.Combine(AudioTempFileHelper.TempFileDirectory, "noise-profile-file");
             var distFile = AudioTempFileHelper.GetNewTempFilePath(".wav");
             // The enum's integer value is read as a percentage, so a value of 21 becomes "0.21".
-            // ToString formats it with the current culture.
+            // ToString formats it with the invariant culture.
             var amount = (((int)r_level) / 100d).ToString("0.00", CultureInfo.InvariantCulture);
             // -n sends the audio to the null output and noiseprof writes only the profile.
             // WaitForExit makes sure the profile exists before the second run reads it.

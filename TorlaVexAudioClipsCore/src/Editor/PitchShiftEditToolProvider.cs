@@ -38,8 +38,7 @@ namespace TorlaVex.AudioClips.Core.Editor
         /// <returns>编辑工具提供组件</returns>
         protected override BaseReplaceEditToolProvider CreateNewInstance()
         {
-            var provider = new PitchShiftEditToolProvider(BeginTime, EndTime, r_pitchShift);
-            return provider;
+            return new PitchShiftEditToolProvider(BeginTime, EndTime, r_pitchShift);
         }
         /// <summary>
         /// 加载用于替换的音频

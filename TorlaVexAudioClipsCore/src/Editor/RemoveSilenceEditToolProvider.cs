@@ -30,8 +30,7 @@ namespace TorlaVex.AudioClips.Core.Editor
         /// <returns>编辑工具提供组件</returns>
         protected override BaseReplaceEditToolProvider CreateNewInstance()
         {
-            var provider = new RemoveSilenceEditToolProvider(BeginTime, EndTime);
-            return provider;
+            return new RemoveSilenceEditToolProvider(BeginTime, EndTime);
         }
         /// <summary>
         /// 加载用于替换的音频
@@ -42,10 +41,9 @@ namespace TorlaVex.AudioClips.Core.Editor
             var sourceFile = AudioTempFileHelper.SaveAudio(CloneSourceProvider(), BeginTime, EndTime);
             var soxPath = Path.Combine(AppInfo.Current.ExeDirectory, "Libs", "SOX", "sox.exe");
             var distFile = AudioTempFileHelper.GetNewTempFilePath(".wav");
-            var helper = Utils.GetExecuteHelper();
             // "1 0.1 1%" trims leading audio until 0.1 s stays above 1% amplitude. "-1 0.1 1%"
             // removes every later stretch of at least 0.1 s that stays below 1%.
-            helper.Run(soxPath, new ExecuteOptions()
+            Utils.GetExecuteHelper().Run(soxPath, new ExecuteOptions()
             {
                 Arguments = "\"" + sourceFile + "\" \"" + distFile + "\" silence 1 0.1 1% -1 0.1 1%",
                 WaitForExit = true

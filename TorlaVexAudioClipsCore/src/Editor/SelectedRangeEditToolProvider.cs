@@ -125,7 +125,7 @@ namespace TorlaVex.AudioClips.Core.Editor
         {
             // The clone gets its own copy of the source plus the offsets already worked out, so it
             // needs no Init call.
-            var tool = new SelectedRangeEditToolProvider(BeginTime, EndTime)
+            return new SelectedRangeEditToolProvider(BeginTime, EndTime)
             {
                 SourceProvider = this.CloneSourceProvider(),
                 _startFloatPos = _startFloatPos,
@@ -133,7 +133,6 @@ namespace TorlaVex.AudioClips.Core.Editor
                 _startPos = _startPos,
                 _endPos = _endPos,
             };
-            return tool;
         }
         /// <summary>
         /// 读取播放数据

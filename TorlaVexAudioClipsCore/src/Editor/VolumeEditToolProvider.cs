@@ -38,8 +38,7 @@ namespace TorlaVex.AudioClips.Core.Editor
         /// <returns>编辑工具提供组件</returns>
         protected override BaseReplaceEditToolProvider CreateNewInstance()
         {
-            var provider = new VolumeEditToolProvider(BeginTime, EndTime, r_volume);
-            return provider;
+            return new VolumeEditToolProvider(BeginTime, EndTime, r_volume);
         }
         /// <summary>
         /// 加载用于替换的音频

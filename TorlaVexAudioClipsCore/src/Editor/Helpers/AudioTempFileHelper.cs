@@ -119,7 +119,7 @@ namespace TorlaVex.AudioClips.Core.Editor.Helpers
                 {
                     string[] paths = Directory.GetFiles(TempFileDirectory);
                     foreach (string path in paths)
-                        try { File.Delete(path); } catch { kept = true; };
+                        try { File.Delete(path); } catch { kept = true; }
                 }
                 catch { }
                 // Numbering starts again at a_0 after clearing, unless a file was kept: then it goes

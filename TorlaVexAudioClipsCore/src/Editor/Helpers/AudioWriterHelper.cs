@@ -123,9 +123,8 @@ namespace TorlaVex.AudioClips.Core.Editor.Helpers
                 WaveFileWriter.CreateWaveFile(tempPath, outputProvider);
 
                 string soxPath = Path.Combine(AppInfo.Current.ExeDirectory, "Libs", "SOX", "sox.exe");
-                IExecuteHelper executeHelper = Utils.GetExecuteHelper();
 
-                executeHelper.Run(soxPath, new ExecuteOptions()
+                Utils.GetExecuteHelper().Run(soxPath, new ExecuteOptions()
                 {
                     Arguments = $"\"{tempPath}\" -r {settings.WaveFormat.SampleRate} -c {settings.WaveFormat.Channels} \"{outputPath}\"",
                     WaitForExit = true
@@ -233,7 +232,7 @@ namespace TorlaVex.AudioClips.Core.Editor.Helpers
                 }
 
                 //执行格式转换
-                string output = Utils.GetExecuteHelper().RunAndGetOutput(ffmpegPath, new ExecuteOptions()
+                Utils.GetExecuteHelper().RunAndGetOutput(ffmpegPath, new ExecuteOptions()
                 {
                     Arguments = arguments,
                     WaitForExit = true,

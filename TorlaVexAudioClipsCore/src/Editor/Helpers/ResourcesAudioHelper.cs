@@ -33,19 +33,19 @@ namespace TorlaVex.AudioClips.Core.Editor.Helpers
             // The relative URI in "/Assembly;component/path" form is resolved by WPF's
             // Application.GetResourceStream against the named assembly.
             Uri uri = new Uri(resourceName, UriKind.Relative);
-            StreamResourceInfo temp = System.Windows.Application.GetResourceStream(uri);
+            StreamResourceInfo resourceInfo = System.Windows.Application.GetResourceStream(uri);
             // When the lookup yields null, no file is created or changed and the caller gets no
             // signal, so callers must check for the file themselves.
-            if (temp is null)
+            if (resourceInfo is null)
             {
                 return;
             }
 
             // FileMode.Create replaces any existing file at outputPath.
-            using (temp.Stream)
+            using (resourceInfo.Stream)
             using (FileStream fileStream = new FileStream(outputPath, FileMode.Create))
             {
-                temp.Stream.CopyTo(fileStream);
+                resourceInfo.Stream.CopyTo(fileStream);
             }
         }
     }

@@ -97,9 +97,9 @@ namespace TorlaVex.AudioClips.Core.Editor.Transactions
                     // Only selected-range tools can report a new selection. For any other tool, or
                     // when the call returns false, _newBeginTime and _newEndTime stay at
                     // TimeSpan.Zero, so the context selection becomes zero to zero.
-                    if (editTool is BaseSelectedRangeimeEditToolProvider toolSTP)
+                    if (editTool is BaseSelectedRangeimeEditToolProvider rangeTool)
                     {
-                        if (toolSTP.GetNewSelectedRange(out var begin, out var end))
+                        if (rangeTool.GetNewSelectedRange(out var begin, out var end))
                         {
                             _newBeginTime = begin;
                             _newEndTime = end;
