@@ -840,10 +840,8 @@ namespace TorlaVex.AudioClips.Controls
             //计算控件总宽度
             scrollViewer.UpdateLayout();
             //缩放后的宽度
-            double waveformWidth = scrollViewer.ScrollableWidth + scrollViewer.ViewportWidth;
-
             //记录
-            _currentWaveformWidth = waveformWidth;
+            _currentWaveformWidth = scrollViewer.ScrollableWidth + scrollViewer.ViewportWidth;
         }
         #endregion
 
@@ -894,14 +892,12 @@ namespace TorlaVex.AudioClips.Controls
             double imageHeight = Application.Current.Dispatcher.Invoke(() => scrollViewer.ViewportHeight);
             //绘图中线
             double halfImageHeight = imageHeight / 2;
-            //总时长
-            var totalTime = audioHelper.TotalTime;
             //总时长数值
-            double totalSeconds = totalTime.TotalSeconds;
+            double totalSeconds = audioHelper.TotalTime.TotalSeconds;
 
             //计算图形数据
-            List<Point> currentPointsCopy = new List<Point>();
-            List<Point> currentPointsCopy1 = new List<Point>();
+            List<Point> upperPoints = new List<Point>();
+            List<Point> lowerPoints = new List<Point>();
             foreach (var item in _waveformItems)
             {
                 //当前点所在时间轴百分比*线圈宽度
@@ -911,27 +907,27 @@ namespace TorlaVex.AudioClips.Controls
                 // 100 in both lists. A 30 s item of a 120 s clip at width 2400 gets x 600.
                 if (item.Value == 0)
                 {
-                    currentPointsCopy.Add(new Point(x, halfImageHeight));
-                    currentPointsCopy1.Add(new Point(x, halfImageHeight));
+                    upperPoints.Add(new Point(x, halfImageHeight));
+                    lowerPoints.Add(new Point(x, halfImageHeight));
                 }
                 else if (item.Value < 0)
                 {
                     //从中线连接到下方
                     var y = (1 + Math.Abs(item.Value)) * halfImageHeight;
-                    currentPointsCopy1.Add(new Point(x, y));
+                    lowerPoints.Add(new Point(x, y));
                 }
                 else
                 {
                     //直接从中线连接到上方
                     var y = (1 - item.Value) * halfImageHeight;
-                    currentPointsCopy.Add(new Point(x, y));
+                    upperPoints.Add(new Point(x, y));
                 }
             }
 
             //转换为数组并赋值到当前数据
             //加下面2行为了防止切换数据时报错
-            _currentPoints1 = currentPointsCopy.ToArray();
-            _currentPoints2 = currentPointsCopy1.ToArray();
+            _currentPoints1 = upperPoints.ToArray();
+            _currentPoints2 = lowerPoints.ToArray();
         }
 
         //只截取当前视口实际对应的时间范围
@@ -1016,13 +1012,13 @@ namespace TorlaVex.AudioClips.Controls
             try
             {
                 //有大小发生改变时，重新创建WriteableBitmap实例
-                bool flag = TryCreateNewBitmap(ref _writeableBitmap);
+                bool bitmapRecreated = TryCreateNewBitmap(ref _writeableBitmap);
 
                 //image源是否发生改变
-                if (flag)
+                if (bitmapRecreated)
                     image.Source = _writeableBitmap;
 
-                if (flag || reloadWaveform)
+                if (bitmapRecreated || reloadWaveform)
                 {
                     //重新加载波形线圈数据
                     if (whenDelayDrawCache)

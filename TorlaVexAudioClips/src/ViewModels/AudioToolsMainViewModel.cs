@@ -127,8 +127,8 @@ namespace TorlaVex.AudioClips.ViewModels
                 // the same day. For example, after a complaint opens today, another click today
                 // gets 0 and only shows the notice, and a click the next day gets 1 and opens the
                 // window again.
-                bool IsOpen = FrequencyController.Instance.GetDaysSinceLastTrigger("ComplaintDateTime") == 0;
-                if (IsOpen)
+                bool alreadyTriggeredToday = FrequencyController.Instance.GetDaysSinceLastTrigger("ComplaintDateTime") == 0;
+                if (alreadyTriggeredToday)
                 {
                     CUI.ShowNoticeMessageBox("提示", "您今天的投诉已受理，请等待处理结果");
                 }
@@ -142,8 +142,8 @@ namespace TorlaVex.AudioClips.ViewModels
             }
             else if (obj == "1")
             {
-                bool IsOpen = FrequencyController.Instance.GetDaysSinceLastTrigger("OpinionDateTime") == 0;
-                if (IsOpen)
+                bool alreadyTriggeredToday = FrequencyController.Instance.GetDaysSinceLastTrigger("OpinionDateTime") == 0;
+                if (alreadyTriggeredToday)
                 {
                     CUI.ShowNoticeMessageBox("提示", "今日已提交过意见反馈，感谢您的建议～");
                 }
@@ -534,11 +534,11 @@ namespace TorlaVex.AudioClips.ViewModels
                 // so that case falls through to the generic AutoLoginAsync branch.
                 if (AppManager.Current.AppInfo?.Platform == Torlavex.Models.App.PublishPlatform.Evritra)
                 {
-                    var LoginOK = await EvritraDeviceEx.TryAutoLoginWithCacheOrEvritraDeviceAsync(AppManager.Current.Account);
+                    await EvritraDeviceEx.TryAutoLoginWithCacheOrEvritraDeviceAsync(AppManager.Current.Account);
                 }
                 else if(AppManager.Current.AppInfo?.Platform == Torlavex.Models.App.PublishPlatform.UnitedDeploy || AppManager.Current.AppInfo?.Platform == Torlavex.Models.App.PublishPlatform.TorlavexConnect || AppManager.Current.AppInfo?.Platform == Torlavex.Models.App.PublishPlatform.EvritraTest )
                 {
-                    var LoginOK = await TorlavexDeviceAccountEx.TryAutoLoginWithCacheOrTorlavexDeviceAsync(AppManager.Current.Account);
+                    await TorlavexDeviceAccountEx.TryAutoLoginWithCacheOrTorlavexDeviceAsync(AppManager.Current.Account);
                 }
                 else
                 {

@@ -186,10 +186,9 @@ namespace TorlaVex.AudioClips.ViewModels
         {
             try
             {
-                string strTempth = path;
                 BitmapImage BmpImage = new BitmapImage();
                 BmpImage.BeginInit();
-                BmpImage.UriSource = new Uri(strTempth);
+                BmpImage.UriSource = new Uri(path);
                 BmpImage.EndInit();
                 return BmpImage;
             }

@@ -622,7 +622,7 @@ namespace TorlaVex.AudioClips.ViewModels
                     settings.PrefixAudioFile = nonVIPAudioPath;
                     // The progress callback lets the save code push progress values straight into
                     // the progress view model.
-                    settings.ProgressCallback = new Action<double>(vm.SetProgress);
+                    settings.ProgressCallback = vm.SetProgress;
                     // SaveAudioHandler must be assigned before exporting. Invoking a null delegate
                     // throws NullReferenceException, which the catch below reports and rethrows.
                     SaveAudioHandler(OutputPath, settings);

@@ -140,7 +140,7 @@ namespace TorlaVex.AudioClips.ViewModels
             CloseCommand = new RelayCommand(Close);
             LoginOutCommand = new RelayCommand(OutLogin);
             RefreshCommand = new RelayCommand(Refresh);
-            OpenVipCommand = new RelayCommand(Libera);
+            OpenVipCommand = new RelayCommand(OpenVip);
             LoadedCommand = new RelayCommand(Loade);
         }
 
@@ -157,8 +157,8 @@ namespace TorlaVex.AudioClips.ViewModels
             {
                 if (IsQihuIntermodal || AppManager.Current.AppInfo.Platform == PublishPlatform.XsySEM || AppManager.Current.AppInfo.Platform == PublishPlatform.PPTSEM)
                 {
-                    User users = await TorlavexDeviceAccountEx.GetTorlavexDeviceUserInfoAsync(AppManager.Current.Account);
-                    DeviceId = users.Id;
+                    User user = await TorlavexDeviceAccountEx.GetTorlavexDeviceUserInfoAsync(AppManager.Current.Account);
+                    DeviceId = user.Id;
                 }
             }
             catch (Exception)
@@ -179,7 +179,7 @@ namespace TorlaVex.AudioClips.ViewModels
             RaisePropertyChanged("HeadImg");
         }
 
-        private async void Libera()
+        private async void OpenVip()
         {
             // Closes this panel first, so it is gone before the goods window opens over the main
             // window.
@@ -223,9 +223,9 @@ namespace TorlaVex.AudioClips.ViewModels
                     }
                     // Runs whether or not a login was attempted, so DeviceId is refreshed for
                     // users who were already logged in too.
-                    User users = await Torlavex.AppBase.Account.EvritraDeviceEx.GetEvritraDeviceUserInfoAsync(AppManager.Current.Account);
+                    User user = await Torlavex.AppBase.Account.EvritraDeviceEx.GetEvritraDeviceUserInfoAsync(AppManager.Current.Account);
 
-                    DeviceId = users.Id;
+                    DeviceId = user.Id;
                 }
                 catch (Exception)
                 {
@@ -243,9 +243,9 @@ namespace TorlaVex.AudioClips.ViewModels
                             HeadImg = new System.Windows.Media.Imaging.BitmapImage();
                         }
                     }
-                    User users = await TorlavexDeviceAccountEx.GetTorlavexDeviceUserInfoAsync(AppManager.Current.Account);
+                    User user = await TorlavexDeviceAccountEx.GetTorlavexDeviceUserInfoAsync(AppManager.Current.Account);
 
-                    DeviceId = users.Id;
+                    DeviceId = user.Id;
                 }
                 catch (Exception)
                 {
@@ -265,9 +265,9 @@ namespace TorlaVex.AudioClips.ViewModels
 
                         }
                     }
-                    User users = await TorlavexDeviceAccountEx.GetTorlavexDeviceUserInfoAsync(AppManager.Current.Account);
+                    User user = await TorlavexDeviceAccountEx.GetTorlavexDeviceUserInfoAsync(AppManager.Current.Account);
 
-                    DeviceId = users.Id;
+                    DeviceId = user.Id;
                 }
                 catch (Exception)
                 {

@@ -89,9 +89,9 @@ namespace TorlaVex.AudioClips.ViewModels.VIP
 
                 // Clearing first keeps a reload from adding the goods twice.
                 GoodsCollection.Clear();
-                foreach (GoodsInfo VARIABLE in array)
+                foreach (GoodsInfo goods in array)
                 {
-                    GoodsCollection.Add(VARIABLE);
+                    GoodsCollection.Add(goods);
                 }
 
                 // Gives null when the service returned an empty array.
@@ -111,8 +111,7 @@ namespace TorlaVex.AudioClips.ViewModels.VIP
         {
             // Returns exactly what the payment service returns for these three ids; nothing here
             // checks how many came back.
-            var ss = await NPApp.Current.Payment.GetGoodsByIdsAsync("01823", "01825", "01826");
-            return ss;
+            return await NPApp.Current.Payment.GetGoodsByIdsAsync("01823", "01825", "01826");
         }
 
         /// <summary>
@@ -322,13 +321,13 @@ namespace TorlaVex.AudioClips.ViewModels.VIP
             {
                 while (true)
                 {
-                    var randomNumber = new Random();
+                    var random = new Random();
 
                     // 生成中间四位数
-                    var fourNumber = randomNumber.Next(1000, 9999);
-                    var twoNumber = randomNumber.Next(10, 100);
+                    var fourNumber = random.Next(1000, 9999);
+                    var twoNumber = random.Next(10, 100);
                     // 生成手机号码段数
-                    var segmentIndex = randomNumber.Next(0, 10);
+                    var segmentIndex = random.Next(0, 10);
 
                     PurchaseVipTip = PhoneNumSegment[segmentIndex] + "****" + fourNumber + "  " + twoNumber + "秒前购买了永久会员";
 

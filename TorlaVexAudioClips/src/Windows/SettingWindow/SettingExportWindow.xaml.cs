@@ -26,8 +26,7 @@ namespace TorlaVex.AudioClips.Windows.SettingWindow
         {
             // The as-cast together with ?. turns the handler into a no-op when the sender is not a
             // TextBox.
-            TextBox textBox = sender as TextBox;
-            textBox?.SelectAll();
+            (sender as TextBox)?.SelectAll();
         }
     }
 }
